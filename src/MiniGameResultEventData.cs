@@ -1,0 +1,10 @@
+using UnityEngine;
+using GameLib;
+
+/// <summary>
+/// Result sent by a mini-game's OnComplete.
+/// </summary>
+public class MiniGameResultEventData : EventData
+{    
+    public ResultType res;
+}

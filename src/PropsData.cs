@@ -1,0 +1,14 @@
+using GameLib;
+
+/// <summary>
+/// Quantity and purchase price for a goods entry.
+/// </summary>
+public class PropsData : BaseVO {
+
+    // 数量.
+    public int count;
+    // 进货价格.
+    public int price;
+
+    public PropsData() { }
+}
