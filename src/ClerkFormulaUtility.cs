@@ -534,9 +534,9 @@ public class ClerkFormulaUtility {
     //店长计算卸货所需的时间
     public static float StoreClerkDischargeCargoTime(ClerkData clerkDA)
     {
-        // 15 is kept only when Restock is 0 or below.
+        // 15 is kept only when Carry is 0 or below.
         float time = 15.0f;
-        int cVa = clerkDA.Restock;
+        int cVa = clerkDA.Carry;
         if (cVa >= 1 && cVa <= 20) {
             time = 6;
         } else if (cVa >= 21 && cVa <= 40) {

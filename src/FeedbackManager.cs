@@ -141,8 +141,7 @@ public class FeedbackManager : BaseSingle<FeedbackManager>
         feedbackData.type = FeedBackType.赌博;
         feedbackData.icon = icon;
         feedbackData.score = score;
-        // This one stores floorIndex as given, with no +1 shift.
-        feedbackData.floorIndex = floorIndex;
+        feedbackData.floorIndex = floorIndex + 1;
         feedbackData.content = content;
         gameMgr.TodayFeedbackList.Add(feedbackData);
     }

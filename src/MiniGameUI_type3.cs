@@ -96,9 +96,9 @@ public class MiniGameUI_type3 :BaseMiniGameUI {
         targetRangeMin = settingData.targetRangeMin;
 
         // Random.Range with int arguments excludes the maximum, so the count of rounds lies
-        // between targetRangeMin and targetRangeMax - 1; with equal bounds it is that value, and
+        // between roundRangeMin and roundRangeMax - 1; with equal bounds it is that value, and
         // zero or less ends the game on the first completed row.
-        round = UnityEngine.Random.Range(settingData.targetRangeMin, settingData.targetRangeMax);
+        round = UnityEngine.Random.Range(settingData.roundRangeMin, settingData.roundRangeMax);
 
         CreatePassItem();
         passTime = 0f;

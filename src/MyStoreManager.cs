@@ -430,14 +430,14 @@ public class MyStoreManager : BaseSingle<MyStoreManager>
         {
             if (sBasesference.IsActivity == false) continue;
             int audProp;
-            // ContainsValue checks stored ids, yet this compares caseID. Types absent from
+            // One visit per kind of case: values are caseIDs. Types absent from
             // Audience are skipped without a roll.
             if (sBasesference.IsVisitCase && !result.ContainsValue(sBasesference.caseID) && sBasesference.Audience.TryGetValue(vvo.type, out audProp))
             {
                 // audProp is read as a percent chance out of 100.
                 if (Random.Range(0, 100) < audProp)
                 {
-                    result.Add(sBasesference, sBasesference.id);
+                    result.Add(sBasesference, sBasesference.caseID);
                 }
             }
         }

@@ -99,11 +99,11 @@ public class PropsVO : Router.BaseVO {
     }
 
     /// <summary>
-    /// Colour is chosen by type; unknown types fall back to the type-1 colour.
+    /// Colour is chosen by level; unknown levels fall back to the level-1 colour.
     /// </summary>
     public string ColorName {
         get {
-            switch (this.type) {
+            switch (this.level) {
                 case 1:
                     return "<color=#00ff00>" + this.name + "</color>";
                 case 2:

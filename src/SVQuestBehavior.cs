@@ -8,7 +8,7 @@ public class SVQuestBehavior : BaseStoreVisitorBehavior {
 
     public SVQuestBehavior()
     {
-        type = StoreVisitorBehaviorType.visitCase;
+        type = StoreVisitorBehaviorType.quest;
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public class SVVisitCaseBehavior : BaseStoreVisitorBehavior
                 UnityEngine.MonoBehaviour gameManager = GameRunner.CurrMainRunner;
                 gameManager.StartCoroutine(FlyTips(tips));
 
-                if (tips.ContainsKey("coin"))
+                if (tips.ContainsKey("addCoin"))
                 {
                     if (caseEtyDA.caseID == 6)
                     {

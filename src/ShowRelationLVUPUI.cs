@@ -213,9 +213,8 @@ public class ShowRelationLVUPUI : BaseUI
 				star1 = starList[i];
 			}
 			
-			// Stars at 1-based index currLV or above are grey; with currLV 3, stars 1 and 2 are
-			// lit and 3 onward are grey.
-			if(i+1 >= currLV)
+			// Stars above currLV are grey; with currLV 3, stars 1 to 3 are lit and 4 onward are grey.
+			if(i+1 > currLV)
 			{ 
 				star1.material = Resources.Load<Material>("Shader/DefaultGray");
 			}else

@@ -91,9 +91,9 @@ public class StoreFloorEntityData : BaseVO {
             if (caseEtyList[i].IsActivity) {
 
                 Pop += caseEtyList[i].Pop;
-                // While the facility-appeal effect is present, shelves add nothing to the visitor
-                // mix; only their popularity counts.
-                if (caseEtyList[i].IsShelf && !shelfVisitor) {
+                // Shelves always add to the visitor mix; with the facility-appeal effect the other
+                // facilities add theirs too.
+                if (caseEtyList[i].IsShelf || shelfVisitor) {
                     foreach (int key in caseEtyList[i].Audience.Keys) {
                         if (this.Audience.TryGetValue(key, out tempValue)) {
                             // An existing value is averaged with the new one, so the weights

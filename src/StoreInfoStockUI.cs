@@ -505,7 +505,7 @@ public class StoreInfoStockUI : BaseUI
                 txt_total5.text = "<color=#aaaaaa>--</color>";
             }
         }
-        else if (currMode == 1)
+        else if (dataList.Count > 0)
         {
             txt_total1.text = "平均";
             MyStoreManager myStore = BaseSingle<MyStoreManager>.GetInstance();

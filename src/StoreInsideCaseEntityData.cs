@@ -393,7 +393,7 @@ public class StoreInsideCaseEntityData : StoreBaseCaseEntityData
             {
                 if (item.IsActivity)
                 {
-                    item.RefreshCaseToPropsComboEffect(list);
+                    item.RefreshFloorThemeToPropsComboEffect(list);
 
                     item.RefershValue();
                 }
