@@ -23,7 +23,7 @@ public class BaseFairVisitorBusBehavior
 	{
 		switch(type)
 		{
-		case FairVisitorBusBehaviorType.bus:
+		case FairVisitorBusBehaviorType.visitorBus:
 			return new FairVisitorBusBehavior();
 		}
 

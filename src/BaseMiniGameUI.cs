@@ -2,19 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public enum ResultType
-{
-    /// <summary>
-    /// 输
-    /// </summary>
-    Lose,
-    /// <summary>
-    /// 赢
-    /// </summary>
-    Win
-    
-}
-
 /// <summary>
 /// Base for the mini-game screens. Subclasses supply play, pause and their UI name; the base runs
 /// the rule, start and result dialogs around them.
@@ -181,7 +168,7 @@ public abstract class BaseMiniGameUI : BaseUI
 
     protected void ShowResult(ResultType res)
     {
-        if (res == ResultType.Lose)
+        if (res == ResultType.Fail)
         {
             ShowMiniGameResaultUI.ShowMiniGameLose();
         }

@@ -1,4 +1,3 @@
-using GameLib.Event;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

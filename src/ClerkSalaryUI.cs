@@ -1,5 +1,3 @@
-using GameLib;
-using GameLib.Event;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

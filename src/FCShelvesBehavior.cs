@@ -139,6 +139,7 @@ public class FCShelvesBehavior : BaseFairClerkBehavior
             FairStoreBoxEntityData sbDA = BaseSingle<FairManager>.GetInstance().GetFairCaseBoxData(this.occupyCaseProps.caseBoxPos);
             if (sbDA != null && sbDA.IsInBox)
             {
+                sbDA.OpenBox(sbDA.openTime);
                 sbDA.itemUI.OpenBox();
             }
             this.clerkEty.ChangeBehavior(FairClerkBehaviorType.wait);

@@ -67,13 +67,13 @@ public class FCWaitBehavior : BaseFairClerkBehavior
 
             this.clerkEty.storeEty.data.storeHeat += FairFormulaUtility.FairSendLeafletsAddHeat(this.clerkEty.data);
 
-            // Store index 0 is never made an attack target; Range(0, 2) returns 0 or 1, so other
-            // stores face even odds.
+            // Store index 0 has no deployMgr and never deploys an attack; Range(0, 2) returns 0 or
+            // 1, so other stores deploy one at even odds.
             if (this.clerkEty.storeEty.data.storeIndex != 0)
             {
                 if (UnityEngine.Random.Range(0, 2) == 0)//传单后会有一半几率设为攻击目标
                 {
-                    this.clerkEty.storeEty.executeMgr.DeployAttackStore(this.clerkEty);
+                    this.clerkEty.storeEty.deployMgr.DeployAttackStore();
                 }
             }
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameLib;
 
 /// <summary>
 /// Singleton that owns the four fair stalls, the fair rewards, ranking and customer flow.

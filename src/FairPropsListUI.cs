@@ -228,7 +228,7 @@ public class FairPropsListUI: BaseUI
         if(FairPropsListUI.onSelectPropsDispatcher != null)
         {
             EventData e = new EventData();
-            e.SetParameter("pID", selectItem.fpiDA.id);
+            e.SetParameter("spiDA", selectItem.fpiDA);
             onSelectPropsDispatcher.Dispatcher(e);
             e.CleanUp();
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameLib;
 
 /// <summary>
 /// Runtime state of one fair stall: boxes, clerks, goods, visitor queues, and sales and heat values

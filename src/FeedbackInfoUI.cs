@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Cloth;
 
 /// <summary>
 /// Feedback summary panel: shows the satisfaction level pips, the popularity effect, and one pooled

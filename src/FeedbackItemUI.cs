@@ -1,11 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum FeedbackItemType
-{
-    good,
-    bad
-}
 /// <summary>
 /// One grouped feedback row; the prefab is picked by FeedbackItemType.
 /// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Cloth;
 
 /// <summary>
 /// Lists visitors holding a task and runs each task's mini-game, then queues the result dialogs and

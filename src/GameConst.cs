@@ -111,14 +111,14 @@ public class GameConst
             if (propsTag == null)
             {
                 propsTag = new Dictionary<int, string>();
-                propsTag.Add((int)PropsType.FORBIDDEN, "违禁");
-                propsTag.Add((int)PropsType.ESSENTIAL, "日用品");
-                propsTag.Add((int)PropsType.FOOD_DRINK, "饮品");
-                propsTag.Add((int)PropsType.DIGITAL_PRODUCT, "数码");
-                propsTag.Add((int)PropsType.MEDICINE, "药物");
-                propsTag.Add((int)PropsType.BEAUTY_PRODUCTS, "美妆");
+                propsTag.Add((int)PropsType.drug, "违禁");
+                propsTag.Add((int)PropsType.commodity, "日用品");
+                propsTag.Add((int)PropsType.drink, "饮品");
+                propsTag.Add((int)PropsType.digi, "数码");
+                propsTag.Add((int)PropsType.medicine, "药物");
+                propsTag.Add((int)PropsType.makeup, "美妆");
                 // This label has a leading space, which will show in any text built from it.
-                propsTag.Add((int)PropsType.PERIODICAL, " 书刊");
+                propsTag.Add((int)PropsType.books, " 书刊");
             }
 
             return propsTag;

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using GameLib;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLib;
 
 /// <summary>
 /// Result sent by a mini-game's OnComplete.

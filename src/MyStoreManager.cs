@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DranoTor;
 
 /// <summary>
 /// 我的商店管理器，不保存到本地，每次开始游戏读取关卡配置数据进行初始化。

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameLib;
 
 /// <summary>
 /// Singleton for random news. At most one news is current, and its effect starts only once GameTime

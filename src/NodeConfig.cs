@@ -1,4 +1,3 @@
-using GameLib;
 
 public enum DialogUIResult
 {

@@ -1,4 +1,3 @@
-using GameLib;
 
 /// <summary>
 /// Quantity and purchase price for a goods entry.

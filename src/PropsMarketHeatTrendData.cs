@@ -1,4 +1,3 @@
-using GameLib;
 
 /// <summary>
 /// One trend step. The comments describe the two fields differently.

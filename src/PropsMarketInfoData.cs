@@ -1,5 +1,4 @@
 using LitJson;
-using GameLib;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 道具VO对象
 /// </summary>
-public class PropsVO : Router.BaseVO {
+public class PropsVO : BaseVO {
 
     public string name;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using NpcData = System.Collections.Generic.Dictionary<string, string>;
 
 public class ShowLikeLvUPUI : BaseUI
 {

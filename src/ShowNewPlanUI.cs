@@ -39,7 +39,7 @@ public class ShowNewPlanUI : BaseUI
 	/// </summary>
 	public static void ShowShowNewPlanUI(PlanVO pVO)
 	{
-		if(pVO.type == (int)PlanType.卖衣服)
+		if(pVO.type == (int)PlanType.加筑)
 		{
 			ConvContentVO convContentVO = BaseSingle<ConfigManager>.GetInstance().GetConvContentVO(118);
 			List<string> convs = convContentVO.GetRandomConvContent();

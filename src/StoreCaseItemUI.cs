@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityGameLib.Common;
 using System.Collections.Generic;
-using UnityGameLib;
 
 /// <summary>
 /// UI for one store case: picture (lock, building or case art), goods box slots on shelves, build
@@ -310,7 +308,7 @@ public class StoreCaseItemUI : BaseUI
 		}
 		CaseRangeEffectData effect = caseEtyDA.rangeEffect;
 		if (effect != null) {
-			foreach (var item in effect.caseEffLinkCaseEtyList) {
+			foreach (StoreInsideCaseEntityData item in effect.caseEffLinkCaseEtyList) {
 				CreateCaseEffectTip (item, effect);
 			}
 		}
@@ -321,7 +319,7 @@ public class StoreCaseItemUI : BaseUI
 		if (caseEtyDA.floorIndex == BaseSingle<MyStoreManager>.GetInstance ().CurrFloorIndex) {
 			CaseRangeEffectData effect = caseEtyDA.rangeEffect;
 			if (effect != null) {
-				foreach (var item in effect.caseEffLinkCaseEtyList) {
+				foreach (StoreInsideCaseEntityData item in effect.caseEffLinkCaseEtyList) {
 					CreateBuildingCompleteCaseEffectTip (item, effect);
 				}
 			}

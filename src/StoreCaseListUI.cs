@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameLib;
 using UnityEngine;
 using UnityEngine.UI;
 

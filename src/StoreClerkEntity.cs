@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.EventCenter;
+using HotFix;
 
 public class StoreClerkEntity
 {

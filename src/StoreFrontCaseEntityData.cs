@@ -1,5 +1,4 @@
 using LitJson;
-using GameLib;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using XmlData;
 
 /// <summary>
 /// Income screen: a bar chart of up to itemCount days of turnover plus a breakdown panel for one

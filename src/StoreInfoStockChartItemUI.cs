@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameData;
-using XmlData;
 using UnityEngine.UI;
 
 /// <summary>

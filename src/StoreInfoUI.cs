@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameEvent;
 
 /// <summary>
 /// Store info screen with tabbed sub-pages; pauses the game and hides the tutorial guide while

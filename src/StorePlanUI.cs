@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameEvent;
 
 /// <summary>
 /// Store planning screen hosting only the floor-theme page; pauses the game and hides the guide

@@ -1,15 +1,3 @@
-using Common;
-using Common.Base;
-using Common.ResMgr;
-using Common.文本;
-using Framework.Service;
-using Game.Event;
-using Game.UI;
-using GameLib.Core;
-using GameLib.Event;
-using GameLib.Pool;
-using GameLib.Task.Action;
-using Serializable.Config.Runtime;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

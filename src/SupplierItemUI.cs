@@ -1,4 +1,3 @@
-using GameLib;
 
 using UnityEngine;
 using UnityEngine.UI;

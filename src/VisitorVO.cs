@@ -1,4 +1,3 @@
-using Router;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Common;
-using Game.UI;
 
 namespace HotFix
 {

@@ -1,7 +1,3 @@
-using Common;
-using Game.UI;
-using GameLib.Core;
-using GameLib.Pool;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

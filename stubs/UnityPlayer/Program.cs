@@ -1,0 +1,173 @@
+// Stand-in for the Unity player: it does the host's part and no more. It creates the first scene's
+// root object with the game's main behaviour, runs the engine stand-in's frame loop at 1/30 s and,
+// since nothing is drawn, reads one command a line from standard input:
+//   ui | look NAME | click PATH | wait SECONDS | quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UnityPlayer
+{
+	public static class Program
+	{
+		public static void Main(string[] args)
+		{
+			Player player = new Player();
+			player.Boot();
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line == "quit") break;
+				if (line.Length == 0) continue;
+				Console.WriteLine("> " + line);
+				foreach (string s in player.Run(line)) Console.WriteLine(s);
+			}
+		}
+	}
+
+	/// <summary>The player's commands, also used by the tests.</summary>
+	public class Player
+	{
+		public const float FrameTime = 1f / 30;
+
+		/// <summary>Creates the root object with the main behaviour and runs the first 3 s.</summary>
+		public void Boot()
+		{
+			new GameObject("Main").AddComponent<GameMain>();
+			Frames(3f);
+		}
+
+		/// <summary>Runs frames for that much game time, as fast as the machine goes.</summary>
+		public void Frames(float seconds)
+		{
+			int n = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+			for (int i = 0; i < n; i++) EngineLoop.RunFrame(FrameTime);
+		}
+
+		public List<string> Run(string line)
+		{
+			int sp = line.IndexOf(' ');
+			string cmd = sp < 0 ? line : line.Substring(0, sp);
+			string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			try
+			{
+				switch (cmd)
+				{
+					case "ui": return Ui();
+					case "look": return Look(arg);
+					case "click": return new List<string> { Click(arg) };
+					case "wait":
+						Frames(float.Parse(arg, CultureInfo.InvariantCulture));
+						return new List<string>();
+					default: return new List<string> { "unknown command: " + cmd };
+				}
+			}
+			catch (Exception e)
+			{
+				// As in the engine, an exception in game code is reported and the player goes on.
+				return new List<string> { "exception: " + e };
+			}
+		}
+
+		/// <summary>The shown screens: active children of the layers under UIRoot.</summary>
+		public List<string> Ui()
+		{
+			List<string> list = new List<string>();
+			foreach (Transform screen in Screens()) list.Add(screen.name);
+			return list;
+		}
+
+		/// <summary>Active Texts (path and text) and Buttons (path, interactable) under screen NAME.</summary>
+		public List<string> Look(string name)
+		{
+			List<string> list = new List<string>();
+			Transform screen = FindScreen(name);
+			if (screen == null)
+			{
+				list.Add("no screen " + name);
+				return list;
+			}
+			foreach (Text t in screen.GetComponentsInChildren<Text>())
+				list.Add("text   " + PathOf(t.transform) + " = " + t.text);
+			foreach (Button b in screen.GetComponentsInChildren<Button>())
+				list.Add("button " + PathOf(b.transform) + (b.interactable ? "" : " (not interactable)"));
+			return list;
+		}
+
+		/// <summary>Clicks the active Button at PATH, whose first segment is the screen name.</summary>
+		public string Click(string path)
+		{
+			string[] parts = path.Split('/');
+			Transform t = FindScreen(parts[0]);
+			for (int i = 1; i < parts.Length && t != null; i++) t = ActiveChild(t, parts[i]);
+			Button b = null;
+			if (t != null)
+				foreach (Button c in t.GetComponentsInChildren<Button>())
+					if (c.transform == t) b = c;
+			if (b == null) return "no active button " + path;
+			if (!b.interactable) return path + " is not interactable";
+			b.onClick.Invoke();
+			return "clicked " + path;
+		}
+
+		/// <summary>Active children of the layers under UIRoot, in sibling order.</summary>
+		public List<Transform> Screens()
+		{
+			List<Transform> list = new List<Transform>();
+			GameObject root = GameObject.Find("UIRoot");
+			if (root == null) return list;
+			for (int i = 0; i < root.transform.childCount; i++)
+			{
+				Transform layer = root.transform.GetChild(i);
+				if (!layer.gameObject.activeSelf) continue;
+				for (int j = 0; j < layer.childCount; j++)
+					if (layer.GetChild(j).gameObject.activeSelf) list.Add(layer.GetChild(j));
+			}
+			return list;
+		}
+
+		Transform FindScreen(string name)
+		{
+			foreach (Transform s in Screens()) if (s.name == name) return s;
+			return null;
+		}
+
+		// Looks only at existing children (Find on a placeholder would create the child);
+		// "name#2" is the second active child of that name.
+		static Transform ActiveChild(Transform t, string name)
+		{
+			int n = 1, sharp = name.LastIndexOf('#');
+			if (sharp > 0 && int.TryParse(name.Substring(sharp + 1), out n)) name = name.Substring(0, sharp);
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform c = t.GetChild(i);
+				if (c.name == name && c.gameObject.activeSelf && --n == 0) return c;
+			}
+			return null;
+		}
+
+		// The segment of t in a path: its name, with #n when an earlier active sibling has the same name.
+		static string Segment(Transform t)
+		{
+			int n = 1;
+			for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++)
+				if (t.parent.GetChild(i).name == t.name && t.parent.GetChild(i).gameObject.activeSelf) n++;
+			return n > 1 ? t.name + "#" + n : t.name;
+		}
+
+		static string PathOf(Transform t)
+		{
+			string path = Segment(t);
+			// Up to the screen, whose parent is a layer under UIRoot.
+			while (t.parent != null && t.parent.parent != null && t.parent.parent.name != "UIRoot")
+			{
+				t = t.parent;
+				path = Segment(t) + "/" + path;
+			}
+			return path;
+		}
+	}
+}
