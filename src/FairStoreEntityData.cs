@@ -216,8 +216,8 @@ public class FairStoreEntityData:BaseVO {
 	/// </summary>
 	public void RefreshValue()
 	{
-		// Clear drops the 1..4 keys seeded in the constructor. If no box is active, or a type is
-		// missing from every box, RefreshFloorProportion then fails on that key.
+		// Clear drops the 1..4 keys seeded in the constructor; a type no active box has is put back
+		// at 0 after the loop, so RefreshFloorProportion finds all four.
 		Audience.Clear();
 		int c;
 		foreach(FairStoreBoxEntityData b in boxList)
@@ -234,6 +234,10 @@ public class FairStoreEntityData:BaseVO {
 					}
 				}
 			}
+		}
+		for(int i = 1;i<=4;i++)
+		{
+			if(!Audience.ContainsKey(i)) Audience[i] = 0;
 		}
 		RefreshFloorProportion();
 	}

@@ -46,6 +46,9 @@ public class FairStoreMgr {
 	/// </summary>
 	public void StartFair(){
 		foreach (FairStoreEntity item in storeList) {
+			// Sales and heat move the ranks during the fair (FairRankItemUI follows sellRank).
+			item.data.OnSellCountChange.AddListener(OnStoreValueChangeHandle);
+			item.data.OnStoreHeatChange.AddListener(OnStoreValueChangeHandle);
 			item.ChangeBehavior(FairStoreBehaviorType.activity);
 			item.StartFair();
 			updateFun += item.Update;
@@ -57,9 +60,18 @@ public class FairStoreMgr {
 	/// </summary>
 	public void StopFair(){
 		foreach (FairStoreEntity item in storeList) {
+			item.data.OnSellCountChange.RemoveListener(OnStoreValueChangeHandle);
+			item.data.OnStoreHeatChange.RemoveListener(OnStoreValueChangeHandle);
 			item.StopFair();
 		}
 		updateFun = null;
+	}
+
+	/// <summary>
+	/// 销量或人气改变 刷新排名
+	/// </summary>
+	void OnStoreValueChangeHandle(EventData e){
+		fairMgr.RefreshStoreRank();
 	}
 
 	public void Update(){

@@ -21,6 +21,8 @@ public static class Game
 		{
 			if (player == null)
 			{
+				// The engine stand-in prints the game's exceptions on standard error and goes on.
+				System.Console.SetError(Errors);
 				player = new Player();
 				player.Boot();
 			}
@@ -28,30 +30,71 @@ public static class Game
 		}
 	}
 
+	/// <summary>What the game's frames threw since the last new game.</summary>
+	public static readonly System.IO.StringWriter Errors = new System.IO.StringWriter();
+
+	public static void AssertNoErrors()
+	{
+		Assert.Equal("", Errors.ToString());
+	}
+
 	public static GameManager Mgr { get { return BaseSingle<GameManager>.GetInstance(); } }
 	public static MyStoreManager Store { get { return BaseSingle<MyStoreManager>.GetInstance(); } }
 
-	/// <summary>Back to the login screen the way the day-15 end goes, then a new game from its buttons.</summary>
-	public static void NewGame()
+	/// <summary>
+	/// Back to the login screen the way the day-15 end goes (StoreUI.WaitToOpenStore), with the
+	/// pop-up queue left idle as it is there, then a new game from the login buttons.
+	/// </summary>
+	public static void NewGame(int seed = 1)
 	{
 		if (!Shown("LoginUI"))
 		{
 			StoreUI storeUI = UI<StoreUI>("StoreUI");
-			if (storeUI != null && storeUI.isShow)
-			{
-				storeUI.StopStore();
-				storeUI.CleanStoreData();
-			}
+			storeUI.StopStore();
+			storeUI.CleanStoreData();
 			foreach (string name in P.Ui()) BaseSingle<UIManager>.GetInstance().HideUI(name);
+			object buffer = GameFunctionBufferExecuteController.GetInstance();
+			Field(buffer, "eventBuffer").SetValue(buffer, new List<EventData>());
+			Field(buffer, "isRunner").SetValue(buffer, false);
 			EventData eda = new EventData("ENTER_SCENE");
 			eda.SetParameter("name", "Login");
 			eda.Send();
 			eda.CleanUp();
 			P.Frames(1);
 		}
+		Errors.GetStringBuilder().Clear();
+		UnityEngine.Random.InitState(seed);
 		Click("LoginUI/btn_start");
 		Click("LoginUI/selectMode/btn_normal");
 		P.Frames(5);
+	}
+
+	static System.Reflection.FieldInfo Field(object o, string name)
+	{
+		return o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+	}
+
+	/// <summary>The confirm button of each pop-up that the game queues on its own.</summary>
+	static readonly string[] PopupButtons = {
+		"ConversationUI/UI_mask", "ShowGuideTipsUI/panel/btn_confirm", "ShowTipEffUI/btn",
+		"ShowNewVisitorUI/panel/btn_confirm", "ShowTipGuideDoneUI/panel/btn", "ShowNewSceneUI/panel/btn_confirm",
+	};
+
+	/// <summary>Confirms the pop-ups the game shows on its own (talks, tips, rewards) until none is left.</summary>
+	public static void ClearPopups()
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			bool clicked = false;
+			foreach (string path in PopupButtons)
+				if (P.Click(path).StartsWith("clicked"))
+				{
+					clicked = true;
+					break;
+				}
+			if (!clicked) return;
+			P.Frames(0.5f);
+		}
 	}
 
 	public static void Wait(float seconds) { P.Frames(seconds); }
@@ -76,15 +119,5 @@ public static class Game
 		foreach (string line in P.Look(screen))
 			if (line.StartsWith("text   " + path + " = ")) return line.Substring(("text   " + path + " = ").Length);
 		return null;
-	}
-
-	/// <summary>Clicks through the tutorial talks and guide pop-ups until none is shown.</summary>
-	public static void SkipTalks()
-	{
-		for (int i = 0; i < 200 && Shown("ConversationUI"); i++)
-		{
-			P.Click("ConversationUI/UI_mask");
-			P.Frames(0.5f);
-		}
 	}
 }

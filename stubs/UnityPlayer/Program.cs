@@ -139,8 +139,8 @@ namespace UnityPlayer
 		// "name#2" is the second active child of that name.
 		static Transform ActiveChild(Transform t, string name)
 		{
-			int n = 1, sharp = name.LastIndexOf('#');
-			if (sharp > 0 && int.TryParse(name.Substring(sharp + 1), out n)) name = name.Substring(0, sharp);
+			int n = 1, sharp = name.LastIndexOf('#'), k;
+			if (sharp > 0 && int.TryParse(name.Substring(sharp + 1), out k)) { n = k; name = name.Substring(0, sharp); }
 			for (int i = 0; i < t.childCount; i++)
 			{
 				Transform c = t.GetChild(i);
