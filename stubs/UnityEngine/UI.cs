@@ -67,36 +67,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
-	public class Toggle : Selectable
-	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		bool m_IsOn;
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set { if (m_IsOn != value) { m_IsOn = value; onValueChanged.Invoke(value); } }
-		}
-	}
-
-	public class Slider : Selectable
-	{
-		public class SliderEvent : UnityEvent<float> { }
-		float m_Value;
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float minValue { get; set; } = 0f;
-		public float maxValue { get; set; } = 1f;
-		public float value
-		{
-			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (m_Value != v) { m_Value = v; onValueChanged.Invoke(v); }
-			}
-		}
-	}
-
 	public class InputField : Selectable
 	{
 		public class SubmitEvent : UnityEvent<string> { }
