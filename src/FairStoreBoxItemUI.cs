@@ -140,8 +140,8 @@ public class FairStoreBoxItemUI : BaseUI
     private void OnBtnClickHandle()
     {
         bool isClick = false;
-        // In the own store a click counts on an intact box that is empty or fully unboxed; in
-        // other stores only on an intact box not already destroyed.
+        // In the own store a click counts on a damaged box (to repair it) or on an intact box that
+        // is empty or fully unboxed; in other stores only on an intact box not already destroyed.
         if (boxEtyDA.storeIndex == 0)
         {
             if (boxEtyDA.isInComplete)
@@ -157,6 +157,10 @@ public class FairStoreBoxItemUI : BaseUI
                 {
                     isClick = true;
                 }
+            }
+            else
+            {
+                isClick = true;
             }
         }
         else

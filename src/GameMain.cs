@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,8 +24,17 @@ public class GameMain : MonoBehaviour {
 		GameFunctionBufferExecuteController.GetInstance();
 		MyStoreController.GetInstance();
 
+		// 展销会加载界面的店员动画资源包，加载完关掉加载提示
+		BaseSingle<AssetsManager>.GetInstance().LoadAssets();
+		StartCoroutine(HideLoadUI());
+
 		// 场景控制器创建全部场景，从登录场景开始
 		BaseSingle<SceneController>.GetInstance().ChangeScene(LoginSC.SceneName);
+	}
+
+	IEnumerator HideLoadUI() {
+		while (!AssetsManager.IsLoadAssets) yield return null;
+		LoadUI.HideLoadingUI();
 	}
 
 	void Update() {

@@ -21,6 +21,8 @@ public class NewsManager : BaseSingle<NewsManager> {
 	/// </summary>
 	public void InitGameNews()
 	{
+		// The news effect of an earlier game ends with it.
+		effectData = null;
 		//初始解锁无条件新闻
 		List<int> nList = gameMgr.GetOpenNewsList();
 		List<NewsVO> nVOList = configMgr.GetNewsListWithCondition((int)NewsConditionType.无条件);
@@ -252,7 +254,7 @@ public class NewsManager : BaseSingle<NewsManager> {
 				}
 			}
 		}
-		return val*0.01f;
+		return val/100f;
 	}
 	/// <summary>
 	/// 新闻影响，家具城打折

@@ -274,6 +274,9 @@ public class StoreCaseInfoUI : BaseUI
         {
             btn_remove.gameObject.SetActive(true);
             btn_switch.gameObject.SetActive(true);
+            // A counter's info may have left them off.
+            btn_remove.interactable = true;
+            btn_switch.interactable = true;
         }
     }
 

@@ -346,6 +346,7 @@ public class StoreInfoStockUI : BaseUI
         totalPage = Mathf.CeilToInt(dataList.Count / (float)pageCount);
 
         SetCurrPage(1);
+        RenderTotalInfo();
     }
 
     /// <summary>

@@ -138,9 +138,10 @@ public class SupplierUI : BaseUI
 		RemoveListener();
 		SetSelectItem(null);
 
-        // propsList is assumed non-null here, so this relies on SetData having rendered since the
-        // last show.
-        propsList.Clear();
+        // A panel that closed itself (nothing left to sign) is hidden again by StreetUI on leaving;
+        // its list is already gone then.
+        if (propsList != null)
+            propsList.Clear();
         propsList = null;
         if (supplierDA != null)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 电车：从右向左开过场景，开出画面后隔一段随机的路程再从右边开进来
+/// 电车：从右向左开过场景，开出画面后隔一段随机的路程再从右边开进来（鸟反方向飞，见 BridEntity）
 /// </summary>
 public class TramEntity {
 
@@ -17,6 +17,11 @@ public class TramEntity {
 	/// </summary>
 	float screenWidth;
 
+	/// <summary>
+	/// 移动方向：-1 向左，1 向右
+	/// </summary>
+	protected float dir = -1;
+
 	GameRunner runner;
 
 	public TramEntity(Transform _assets, float _moveSpeed) {
@@ -27,7 +32,7 @@ public class TramEntity {
 	}
 
 	/// <summary>
-	/// 进入场景时从右边开始开
+	/// 进入场景时从画面外开始
 	/// </summary>
 	public void EnterCity() {
 		this.ResetPos();
@@ -39,19 +44,19 @@ public class TramEntity {
 	}
 
 	/// <summary>
-	/// 放到画面右边外，最多相当于 10 秒的路程
+	/// 放到画面外（来的方向），最多相当于 10 秒的路程
 	/// </summary>
 	void ResetPos() {
 		Vector3 vec = this.assets.localPosition;
-		vec.x = this.screenWidth * 2 + Random.Range(0f, this.moveSpeed * 10f);
+		vec.x = -this.dir * (this.screenWidth * 2 + Random.Range(0f, this.moveSpeed * 10f));
 		this.assets.localPosition = vec;
 	}
 
 	void OnRunnerHandle(float t) {
 		Vector3 vec = this.assets.localPosition;
-		vec.x -= this.moveSpeed * t;
+		vec.x += this.dir * this.moveSpeed * t;
 		this.assets.localPosition = vec;
-		if (vec.x <= -this.screenWidth * 2) {
+		if (vec.x * this.dir >= this.screenWidth * 2) {
 			this.ResetPos();
 		}
 	}

@@ -23,6 +23,7 @@ public static class Game
 			{
 				// The engine stand-in prints the game's exceptions on standard error and goes on.
 				System.Console.SetError(Errors);
+				UnityEngine.Random.InitState(0);
 				player = new Player();
 				player.Boot();
 			}
@@ -47,15 +48,20 @@ public static class Game
 	/// </summary>
 	public static void NewGame(int seed = 1)
 	{
+		// The login scenery draws from Random too: seeded before the scene is entered.
+		UnityEngine.Random.InitState(seed);
 		if (!Shown("LoginUI"))
 		{
-			StoreUI storeUI = UI<StoreUI>("StoreUI");
-			storeUI.StopStore();
-			storeUI.CleanStoreData();
-			foreach (string name in P.Ui()) BaseSingle<UIManager>.GetInstance().HideUI(name);
+			// Nothing queued runs on when the pop-ups close; the store is closed as at night.
 			object buffer = GameFunctionBufferExecuteController.GetInstance();
 			Field(buffer, "eventBuffer").SetValue(buffer, new List<EventData>());
 			Field(buffer, "isRunner").SetValue(buffer, false);
+			StoreUI storeUI = UI<StoreUI>("StoreUI");
+			storeUI.CloseStore();
+			storeUI.StopStore();
+			storeUI.CleanStoreData();
+			foreach (string name in P.Ui()) BaseSingle<UIManager>.GetInstance().HideUI(name);
+			ConversationUI.OnComplete.RemoveAllListener();
 			EventData eda = new EventData("ENTER_SCENE");
 			eda.SetParameter("name", "Login");
 			eda.Send();
@@ -63,7 +69,6 @@ public static class Game
 			P.Frames(1);
 		}
 		Errors.GetStringBuilder().Clear();
-		UnityEngine.Random.InitState(seed);
 		Click("LoginUI/btn_start");
 		Click("LoginUI/selectMode/btn_normal");
 		P.Frames(5);
@@ -100,6 +105,15 @@ public static class Game
 	public static void Wait(float seconds) { P.Frames(seconds); }
 
 	public static bool Shown(string screen) { return P.Ui().Contains(screen); }
+
+	/// <summary>The shown screens are these, in any order (a layer's order follows the first show).</summary>
+	public static void AssertScreens(params string[] screens)
+	{
+		List<string> shown = P.Ui();
+		shown.Sort(System.StringComparer.Ordinal);
+		System.Array.Sort(screens, System.StringComparer.Ordinal);
+		Assert.Equal(screens, shown);
+	}
 
 	public static T UI<T>(string name) where T : BaseUI
 	{

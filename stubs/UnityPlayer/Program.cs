@@ -36,6 +36,14 @@ namespace UnityPlayer
 		/// <summary>Creates the root object with the main behaviour and runs the first 3 s.</summary>
 		public void Boot()
 		{
+			// Prefabs are blank placeholders whose children appear on first look-up; the two prefabs
+			// whose children the game walks before looking any up get them here, as the content the
+			// player would load: CaseEffectRangeUI's 3x5 grid of cells "0".."14" and the combo icons
+			// of a shelf box (StoreCaseBoxItemUI).
+			Transform grid = Resources.Load<GameObject>("UI/CaeEffectRangeUI").transform;
+			for (int i = 0; i < 15; i++) grid.Find(i.ToString());
+			Transform box = Resources.Load<GameObject>("UI/StoreCaseBoxItemUI").transform;
+			foreach (string icon in new[] { "icon_profit", "icon_heat", "icon_support", "icon_pop" }) box.Find("img_combo/aniObj/" + icon);
 			new GameObject("Main").AddComponent<GameMain>();
 			Frames(3f);
 		}
