@@ -3,9 +3,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityPlayer;
 using Xunit;
+using Xunit.Abstractions;
 
-// The singletons live as long as the process: the tests run one at a time.
+// The singletons live as long as the process: the tests run one at a time, in a fixed order.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("ByNameOrderer", "Tests")]
+
+public class ByNameOrderer : ITestCollectionOrderer
+{
+	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+	{
+		List<ITestCollection> list = new List<ITestCollection>(collections);
+		list.Sort((a, b) => string.CompareOrdinal(a.DisplayName, b.DisplayName));
+		return list;
+	}
+}
 
 /// <summary>
 /// The game as the player runs it: booted once through the main behaviour, then driven by clicks

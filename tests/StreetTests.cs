@@ -69,7 +69,9 @@ public class StreetTests
 		Game.Click("StorePropsListUI/btnCon/btn_Onsale"); Game.Wait(1);
 		Game.Click("StorePropsListUI/panel/itemCon/StorePropsListItemUI(Clone)"); Game.Wait(1);
 		Game.Click("StorePropsListUI/panel/btn_setting"); Game.Wait(1);
-		for (int i = 0; i < 120 && !Game.Shown("ShowTipGuideDoneUI"); i++) { Clear(); Game.Wait(1); }
+		// A clerk opens the box (the guide's step), then the reward screen comes.
+		for (int i = 0; i < 120 && !Game.Mgr.HasGameFunction(GameFunctionType.外出); i++) { Clear(); Game.Wait(1); }
+		Assert.True(Game.Mgr.HasGameFunction(GameFunctionType.外出), string.Join(",", Game.P.Ui()) + " " + Game.Mgr.GetCurrTime() + " " + Game.Errors);
 	}
 
 	/// <summary>Hires the first job seeker: the bargain is clicked when the moving line is on the target.</summary>
