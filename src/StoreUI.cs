@@ -597,7 +597,8 @@ public class StoreUI : BaseUI {
 	/// <param name="e"></param>
 	private void OnPauseGameHandle(EventData e) {
 		BaseUI ui = e.GetParameter<BaseUI>("ui");
-		popUIList.Add(ui);
+		// A popup shown again while up (two new visitors at once) is hidden once: it counts once.
+		if (!popUIList.Contains(ui)) popUIList.Add(ui);
 
 		StopGameTimeRunning();
 	}
