@@ -38,10 +38,7 @@ public class CaseTests
 	/// <summary>Out of the store to the furniture street (the tutorial reward that opens "go out" is given).</summary>
 	static void GoToCaseSupplier()
 	{
-		Game.Mgr.AddGameFunction(GameFunctionType.外出);
-		BaseSingle<EventManager>.GetInstance().Send("REFRESH_GAME_FUNCTION");
-		Game.Click("StoreUI/btnCon/btn_goOut");
-		Game.Wait(1);
+		Game.GoOut();
 		Game.ClearPopups();
 		Game.Click("CityUI/buildingCon/10");
 		Game.Wait(1);

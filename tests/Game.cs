@@ -116,6 +116,15 @@ public static class Game
 
 	public static void Wait(float seconds) { P.Frames(seconds); }
 
+	/// <summary>Setup: opens the go-out function as the first guide's reward does, and goes out to the city.</summary>
+	public static void GoOut()
+	{
+		Mgr.AddGameFunction(GameFunctionType.外出);
+		BaseSingle<EventManager>.GetInstance().Send("REFRESH_GAME_FUNCTION");
+		Click("StoreUI/btnCon/btn_goOut");
+		Wait(1);
+	}
+
 	public static bool Shown(string screen) { return P.Ui().Contains(screen); }
 
 	/// <summary>The shown screens are these, in any order (a layer's order follows the first show).</summary>

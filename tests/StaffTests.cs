@@ -42,21 +42,12 @@ public class StaffTests
 
 	static bool Talk(string text) { return Game.Shown("ConversationUI") && Game.Text("ConversationUI/content/txt_content").Contains(text); }
 
-	/// <summary>A new game with the go-out button open (as the first guide's reward opens it), at the city.</summary>
-	static void GoOut()
-	{
-		Game.Mgr.AddGameFunction(GameFunctionType.外出);
-		BaseSingle<EventManager>.GetInstance().Send("REFRESH_GAME_FUNCTION");
-		Game.Click("StoreUI/btnCon/btn_goOut");
-		Game.Wait(1);
-	}
-
 	/// <summary>A new game, at the street of job seekers (scene 101).</summary>
 	static void ToJobMarket()
 	{
 		Game.NewGame();
 		Game.ClearPopups();
-		GoOut();
+		Game.GoOut();
 		Game.Click("CityUI/buildingCon/101");
 		Game.Wait(1);
 		Game.ClearPopups();
@@ -294,7 +285,7 @@ public class StaffTests
 	{
 		// Setup: the station is open, as the guide's reward opens it.
 		Game.Mgr.GetOpenSceneList().Add(12);
-		GoOut();
+		Game.GoOut();
 		Game.Click("CityUI/buildingCon/12");
 		Game.Wait(1);
 		Game.ClearPopups();

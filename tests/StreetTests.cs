@@ -38,15 +38,6 @@ public class StreetTests
 		return Game.Text("ConversationUI/content/txt_content");
 	}
 
-	/// <summary>Setup: opens the go-out function as the first guide's reward does, and goes out.</summary>
-	static void GoOut()
-	{
-		Game.Mgr.AddGameFunction(GameFunctionType.外出);
-		BaseSingle<EventManager>.GetInstance().Send("REFRESH_GAME_FUNCTION");
-		Game.Click("StoreUI/btnCon/btn_goOut");
-		Game.Wait(1);
-	}
-
 	static void Enter(string building)
 	{
 		Game.Click("CityUI/buildingCon/" + building);
@@ -160,7 +151,7 @@ public class StreetTests
 		// Setup: the boutique street and its supplier open (turnover level 2), supplier 1 near its third star.
 		Game.Mgr.TurnoverLevel = 2;
 		Game.Mgr.GetSupplier(1).sellCount = 65;
-		GoOut();
+		Game.GoOut();
 		Enter("5");
 		Assert.Equal("美妆批发行", Game.Text(Head + "/txt_nickname"));
 		Game.Click(Head); Game.Wait(1);
@@ -227,7 +218,7 @@ public class StreetTests
 		Game.Mgr.TurnoverLevel = 2;
 		Game.Mgr.Money = 999;
 		Game.Mgr.Coin = 4;
-		GoOut();
+		Game.GoOut();
 		// Partnering costs 1000: refused with 999.
 		Enter("5");
 		Game.Click(Head); Game.Wait(1);
@@ -270,7 +261,7 @@ public class StreetTests
 		// Setup: a second shelf and a bench in storage; the placed shelf and counter are not spare.
 		Game.Mgr.GetStoreCaseInfoData(1).storeCount++;
 		Game.Mgr.GetStoreCaseInfoData(102).storeCount++;
-		GoOut();
+		Game.GoOut();
 		Enter("10");
 		Assert.Equal("废品回收", Game.Text(Head + "#2/txt_nickname"));
 		Game.Click(Head + "#2"); Game.Wait(1);
@@ -305,7 +296,7 @@ public class StreetTests
 	{
 		Game.NewGame();
 		Clear();
-		GoOut();
+		Game.GoOut();
 		Enter("3");
 		Assert.Equal("街头艺人", Game.Text(Head + "#2/txt_nickname"));
 		Game.Click(Head + "#2");
