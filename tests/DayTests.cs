@@ -236,7 +236,8 @@ public class DayTests
 		NewGame();
 		RunTo("PurchaseListUI");
 		Game.Click("PurchaseListUI/panel/btn_confirm");
-		RunFor(30);
+		// The day runs until the visitors have left some feedback.
+		for (int i = 0; i < 60 && Game.Mgr.TodayFeedbackList.Count == 0; i++) RunFor(1);
 		int yesterday = Game.Mgr.YesterdayFeedbackList.Sum(f => f.score);
 		int level = BaseSingle<FeedbackManager>.GetInstance().GetFeedbackLevel();
 		Assert.True(yesterday < 0 && level < 0);
