@@ -140,8 +140,7 @@ public class GameFunctionBufferExecuteController : BaseController<GameFunctionBu
             } else {
                 ShowTipEffUI.ShowNewCase (evevt.GetParameter<CaseVO> ("caseVO"), 1);
             }
-            // OnHide listeners are not cleared here, so each later ShowTipEffUI notice adds
-            // another handler on the same dispatcher.
+            // OnHide listeners are not cleared here: ShowTipEffUI drops them when it hides.
             ShowTipEffUI.OnHide.AddListener ((data) => {
                 ExecuteGameFunction();
             });

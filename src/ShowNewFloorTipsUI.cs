@@ -61,8 +61,10 @@ public class ShowNewFloorTipsUI : BaseUI {
 		base.HideUI();
 		RemoveListener();
 		if (onHideDispatcher != null) {
-			onHideDispatcher.Dispatcher();
-			onHideDispatcher.RemoveAllListener();
+			// 监听随派发器一起丢弃；监听里马上弹出的下一个提示订阅新的派发器
+			EventDispatcher<EventData> dispatcher = onHideDispatcher;
+			onHideDispatcher = null;
+			dispatcher.Dispatcher();
 		}
 		var eda = new EventData("PLAY_GAME");
 		eda.SetParameter("ui", this);

@@ -159,10 +159,11 @@ public class ShowTipEffUI : BaseUI
         RemoveListener();
         if (onHideDispatcher != null)
         {
-            // Listeners are cleared after dispatch, so each caller must subscribe again for the
-            // next popup.
-            onHideDispatcher.Dispatcher();
-            onHideDispatcher.RemoveAllListener();
+            // Listeners are dropped with the dispatcher, so each caller must subscribe again for the
+            // next popup; one that a listener shows at once subscribes to a new dispatcher.
+            EventDispatcher<EventData> dispatcher = onHideDispatcher;
+            onHideDispatcher = null;
+            dispatcher.Dispatcher();
         }
         var eda = new EventData("PLAY_GAME");
         eda.SetParameter("ui", this);

@@ -19,4 +19,27 @@ public class StartTests
 		Assert.Equal(5, Game.Mgr.GetStorePropsInfoData(1).storeCount);
 		Assert.Equal(5, Game.Mgr.GetStorePropsInfoData(2).storeCount);
 	}
+
+	[Fact]
+	public void QueuedNoticesShowOneAfterAnother()
+	{
+		Game.NewGame();
+		Game.ClearPopups();
+		// Three new cases queued at once (as a mission or a quest reward queues them) each show in turn.
+		for (int i = 0; i < 3; i++)
+		{
+			EventData e = new EventData("ADD_GAME_FUNCTION_BUFFER");
+			e.SetParameter("type", GameFunctionBufferType.newCase);
+			e.SetParameter("caseVO", BaseSingle<ConfigManager>.GetInstance().GetCaseVO(1));
+			e.Send();
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			Game.Wait(2);
+			Game.Click("ShowTipEffUI/btn");
+		}
+		Game.Wait(2);
+		Assert.False(Game.Shown("ShowTipEffUI"));
+		Game.AssertNoErrors();
+	}
 }
