@@ -116,6 +116,16 @@ public static class Game
 
 	public static void Wait(float seconds) { P.Frames(seconds); }
 
+	/// <summary>Wins the bargaining mini-game (type 1): bargains when the bouncing line stands in the target.</summary>
+	public static void WinBargain()
+	{
+		Transform bar = UI<MiniGameUI_type1>("MiniGameUI_type1").transfrom.Find("Panel/Panel/sld_bargain");
+		RectTransform line = (RectTransform)bar.Find("img_line"), target = (RectTransform)bar.Find("img_target");
+		for (int i = 0; i < 300 && Mathf.Abs(line.anchoredPosition.x - target.anchoredPosition.x) >= target.sizeDelta.x * 0.25f; i++)
+			P.Frames(0);
+		Click("MiniGameUI_type1/Panel/btn_bargain");
+	}
+
 	/// <summary>Setup: opens the go-out function as the first guide's reward does, and goes out to the city.</summary>
 	public static void GoOut()
 	{

@@ -85,14 +85,6 @@ public class QuestTests
 		return seen;
 	}
 
-	// 左右浮标: bargains when the bouncing line stands in the target.
-	static void PlayBargain()
-	{
-		string bar = "MiniGameUI_type1/Panel/Panel/sld_bargain/";
-		while (Mathf.Abs(Pos(bar + "img_line").x - Pos(bar + "img_target").x) > 10 && !Game.Shown("ShowMiniGameResaultUI")) Game.P.Frames(0);
-		Game.Click("MiniGameUI_type1/Panel/btn_bargain");
-	}
-
 	// 打架: presses, round after round, the button of each icon in the row (icon N is a copy of
 	// passItemUI N); returns the number of rows.
 	static int PlayFight()
@@ -161,7 +153,7 @@ public class QuestTests
 		Assert.Equal("4", Game.Text("FeedbackUI/Panel/btn_quest/redDot/txt_num"));
 
 		StartQuest("小学生");
-		PlayBargain();
+		Game.WinBargain();
 		Assert.Equal(new List<string> { "win", "ConversationUI", "小学生", "顾客", "ShowTaskSuccess", "200" }, Finish());
 		Assert.Equal(money + 200, Game.Mgr.Money);
 		// Its next task waits for more feedback: the row is gone.

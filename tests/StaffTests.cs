@@ -62,17 +62,7 @@ public class StaffTests
 		Assert.False(Game.Shown("InterviewUI"));
 		if (Game.Shown("MiniGameRuleUI")) Game.Click("MiniGameRuleUI/panel/btn");
 		Game.Wait(3.5f);
-		Transform bar = Game.UI<MiniGameUI_type1>("MiniGameUI_type1").transfrom.Find("Panel/Panel/sld_bargain");
-		RectTransform target = bar.Find("img_target") as RectTransform, line = bar.Find("img_line") as RectTransform;
-		for (int i = 0; i < 300 && win; i++)
-		{
-			if (Mathf.Abs(line.anchoredPosition.x - target.anchoredPosition.x) < target.sizeDelta.x * 0.5f - 4)
-			{
-				Game.Click("MiniGameUI_type1/Panel/btn_bargain");
-				break;
-			}
-			Game.Wait(1f / 30);
-		}
+		if (win) Game.WinBargain();
 		Game.Wait(win ? 2 : 12);
 		Assert.False(Game.Shown("MiniGameUI_type1"));
 	}

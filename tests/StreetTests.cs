@@ -71,11 +71,7 @@ public class StreetTests
 		Game.Click(Head); Game.Wait(1);
 		Game.Click("InterviewUI/btn_sign"); Game.Wait(1);
 		Game.Click("MiniGameRuleUI/panel/btn"); Game.Wait(3);
-		Transform bar = Game.UI<MiniGameUI_type1>("MiniGameUI_type1").transfrom.Find("Panel/Panel/sld_bargain");
-		RectTransform line = (RectTransform)bar.Find("img_line"), target = (RectTransform)bar.Find("img_target");
-		for (int i = 0; i < 300 && Mathf.Abs(line.anchoredPosition.x - target.anchoredPosition.x) >= target.sizeDelta.x * 0.25f; i++)
-			Game.P.Frames(0);
-		Game.Click("MiniGameUI_type1/Panel/btn_bargain");
+		Game.WinBargain();
 		Game.Wait(1);
 	}
 
