@@ -182,26 +182,11 @@ public class BaseFairClerkBehavior {
 
 	private void MoveFun(){
 		oriPos.x += Time.deltaTime * moveDir;
-		if(moveDir > 0){
-			if(oriPos.x >= targetX){
-				oriPos.x = targetX;
-				if(moveCallBackFun != null){
-					fun = moveCallBackFun;
-				}else{
-					fun = null;
-				}
-				moveCallBackFun = null;
-			}
-		}else{
-			if(oriPos.x <= targetX){
-				oriPos.x = targetX;
-				if(moveCallBackFun != null){
-					fun = moveCallBackFun;
-				}else{
-					fun = null;
-				}
-				moveCallBackFun = null;
-			}
+		// 到达目标：停在目标上，转去回调（没有回调就停下）
+		if((moveDir > 0 && oriPos.x >= targetX) || (moveDir <= 0 && oriPos.x <= targetX)){
+			oriPos.x = targetX;
+			fun = moveCallBackFun;
+			moveCallBackFun = null;
 		}
 		clerkEty.transform.anchoredPosition = oriPos;
 	}

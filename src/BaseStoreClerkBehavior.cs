@@ -172,21 +172,10 @@ public class BaseStoreClerkBehavior {
 
 	void MoveFun(){
 		oriPos.x += Time.deltaTime * moveDir;
-		if (moveDir > 0 && oriPos.x >= targetX) {
+		// 到达目标：停在目标上，转去回调（没有回调就停下）
+		if ((moveDir > 0 && oriPos.x >= targetX) || (moveDir <= 0 && oriPos.x <= targetX)) {
 			oriPos.x = targetX;
-			if (callBackFun != null) {
-				fun = callBackFun;
-			} else {
-				fun = null;
-			}
-			callBackFun = null;
-		} else if (moveDir <= 0 && oriPos.x <= targetX) {
-			oriPos.x = targetX;
-			if (callBackFun != null) {
-				fun = callBackFun;
-			} else {
-				fun = null;
-			}
+			fun = callBackFun;
 			callBackFun = null;
 		}
 		clerkEty.transform.anchoredPosition = oriPos;
