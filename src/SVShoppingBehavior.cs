@@ -55,6 +55,12 @@ public class SVShoppingBehavior : BaseStoreVisitorBehavior
 
     private void MoveToCaseBox()
     {
+        // A box of a case removed since the visitor came is still in targetDic but holds nothing.
+        if (!targetBox.IsActivity || targetBox.propsID != targetPID)
+        {
+            visitorEty.ChangeBehavior(StoreVisitorBehaviorType.findNeed);
+            return;
+        }
         // A visitor on another floor or layer walks via backstage first.
         if (visitorEty.layerIndex != targetBox.GetCaseLayer() || visitorEty.floorIndex != targetBox.floorIndex)
         {

@@ -178,6 +178,29 @@ public class CaseTests
 		Open(Slot1);
 		Assert.Contains("button StoreCaseInfoUI/optionBar/btn_remove", Game.P.Look("StoreCaseInfoUI"));
 		Assert.Contains("button StoreCaseInfoUI/panel/btnCon/btn_switch", Game.P.Look("StoreCaseInfoUI"));
+
+		// The stocked shelf removed in the open store while a visitor still means to shop at it:
+		// he shops elsewhere or leaves, and the day runs on to 23:00.
+		Game.Click("StoreCaseInfoUI/optionBar/btn_back");
+		Game.Click("StoreUI/optionBar/btn_back");
+		var boxes = ((SCBaseShelfFunctionData)Game.Mgr.GetStoreFloorEtyList()[0].caseEtyList[0].function).boxList;
+		StoreVisitorEntityData visitor = null;
+		for (int i = 0; i < 600 && visitor == null; i++)
+		{
+			Clear();
+			Game.Wait(0.1f);
+			visitor = Game.Store.existenceVisitor.Find(v => v.targetDic != null && boxes.Exists(v.targetDic.ContainsKey));
+		}
+		Open(Slot1);
+		Game.Click("StoreCaseInfoUI/optionBar/btn_remove");
+		Game.Click("StoreUI/optionBar/btn_back");
+		for (int i = 0; i < 200 && Game.Mgr.GetCurrHour() < 23; i++)
+		{
+			Clear();
+			Game.Wait(1);
+		}
+		Assert.Equal("23:00", Game.Mgr.GetCurrTime());
+		Assert.DoesNotContain(visitor, Game.Store.existenceVisitor);
 		Game.AssertNoErrors();
 	}
 
