@@ -331,13 +331,13 @@ public class FeedbackInfoUI : BaseUI
         float t = FeedbackManager.GetInstance().GetFeedbackEffect();
         if (t >= 0)
         {
-            // The effect is a fraction, so 0.15 shows as "+15%".
-            txt_popUP.text = "<color=#00ff00>所有楼层人气 +" + t * 100f + "%</color>";
+            // The effect is a fraction of a whole percentage, so 0.15 shows as "+15%".
+            txt_popUP.text = "<color=#00ff00>所有楼层人气 +" + Mathf.RoundToInt(t * 100f) + "%</color>";
 
         }
         else
         {
-            txt_popUP.text = "<color=#ff0000>所有楼层人气 " + t * 100f + "%</color>";
+            txt_popUP.text = "<color=#ff0000>所有楼层人气 " + Mathf.RoundToInt(t * 100f) + "%</color>";
         }
 
     }

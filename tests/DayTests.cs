@@ -236,8 +236,11 @@ public class DayTests
 		NewGame();
 		RunTo("PurchaseListUI");
 		Game.Click("PurchaseListUI/panel/btn_confirm");
-		// The day runs until the visitors have left some feedback.
-		for (int i = 0; i < 60 && Game.Mgr.TodayFeedbackList.Count == 0; i++) RunFor(1);
+		// Setup: a bench in storage (bought as in job 4) placed for the day: its users praise it.
+		Game.Mgr.GetStoreCaseInfoData(102).storeCount = 1;
+		GoodsTests.PlaceCase(2, 2, 1);
+		// The day runs until the bench has its praise.
+		for (int i = 0; i < 120 && !Game.Mgr.TodayFeedbackList.Exists(f => f.type == FeedBackType.设施加成); i++) RunFor(1);
 		int yesterday = Game.Mgr.YesterdayFeedbackList.Sum(f => f.score);
 		int level = BaseSingle<FeedbackManager>.GetInstance().GetFeedbackLevel();
 		Assert.True(yesterday < 0 && level < 0);
@@ -250,10 +253,11 @@ public class DayTests
 		var rows = Game.P.Look("FeedbackUI").Where(l => l.Contains("/panel/eva/txt_rate = ")).Select(l => int.Parse(l.Split(" = ")[1]));
 		Assert.Equal(groups.Select(g => g.Sum(f => f.score)).OrderBy(x => x), rows.OrderBy(x => x));
 		Assert.Equal("昨日: <color=#ff0000>" + yesterday + "</color>", Game.Text("FeedbackUI/Panel/panel_feedback/title/txt_score"));
-		float effect = BaseSingle<FeedbackManager>.GetInstance().GetFeedbackEffect();
-		Assert.True(effect < 0);
-		Assert.Equal("<color=#ff0000>所有楼层人气 " + effect * 100f + "%</color>", Game.Text("FeedbackUI/Panel/panel_feedback/title/txt_popUP"));
+		// Level -3: the feedback table's band gives -15 %.
+		Assert.Equal(-3, level);
+		Assert.Equal("<color=#ff0000>所有楼层人气 -15%</color>", Game.Text("FeedbackUI/Panel/panel_feedback/title/txt_popUP"));
 		AssertPips(Game.UI<FeedbackUI>("FeedbackUI").transfrom.Find("Panel/panel_feedback/title/feedbackCon"), level);
+		Assert.Contains(Game.P.Look("FeedbackUI"), l => l.EndsWith("TalkUI/txt_talk = 坐下歇歇脚真舒服！"));
 
 		// The quest tab and back, then closed.
 		Game.Click("FeedbackUI/Panel/btn_quest");
