@@ -73,18 +73,6 @@ public class BaseFairClerkBehavior {
 	}
 
 	/// <summary>
-	/// 获取一个行为
-	/// </summary>
-	/// <returns>The behavior.</returns>
-	/// <param name="type">Type.</param>
-	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T GetBehavior<T>(FairClerkBehaviorType type) where T : BaseFairClerkBehavior{
-		BaseFairClerkBehavior behavior = GetBehavior(type);
-		return behavior as T;
-	}
-
-
-	/// <summary>
 	/// 回收一个行为
 	/// </summary>
 	/// <param name="behavior">Behavior.</param>

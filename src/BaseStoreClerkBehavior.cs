@@ -94,14 +94,6 @@ public class BaseStoreClerkBehavior {
 	}
 
 	/// <summary>
-	/// 池里或新建的行为不是 T 时返回 null
-	/// </summary>
-	public static T GetBehavior<T>(StoreClerkBehaviorType type) where T:BaseStoreClerkBehavior{
-		BaseStoreClerkBehavior behavior = GetBehavior (type);
-		return behavior as T;
-	}
-
-	/// <summary>
 	/// 按行为自己的 type 回收，所以子类要在构造里设好 type
 	/// </summary>
 	public static void RecoveryBehavior(BaseStoreClerkBehavior behavior){

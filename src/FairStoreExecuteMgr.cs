@@ -117,7 +117,8 @@ public class FairStoreExecuteMgr {
 	/// <summary>
 	/// A finished attack leaves no job to defend. Fail means the box was broken: it is taken apart
 	/// here, and a rival stall queues its own repair (FAIR_FIX_BOX_RESULT then restocks it);
-	/// the player repairs by clicking.
+	/// the player repairs by clicking. A defended box whose goods are still boxed goes back on the
+	/// shelving queue, which its shelving clerk left when the attack began.
 	/// </summary>
 	void OnDefenseBoxResultHandle(EventData e){
 		FairStoreBoxEntityData fsbDA = e.GetParameter<FairStoreBoxEntityData>("fsbDA");
@@ -129,6 +130,9 @@ public class FairStoreExecuteMgr {
 					storeEty.data.waitToFixBoxList.Add(fsbDA);
 					Execute();
 				}
+			}else if(fsbDA.HasProps() && fsbDA.IsInBox && storeEty.data.emptyCasePropsList.IndexOf(fsbDA.fpiDA) == -1){
+				storeEty.data.emptyCasePropsList.Add(fsbDA.fpiDA);
+				Execute();
 			}
 		}
 	}

@@ -6,17 +6,6 @@ using Xunit;
 /// <summary>The store's day: HUD and clock, floors, the day's end and the next morning, the day-15 end.</summary>
 public class DayTests
 {
-	/// <summary>
-	/// Game.NewGame, the store first closed as at 23:00: a store left open mid-day by an earlier
-	/// test keeps that game's visitors updating, and they throw on the old counters every frame.
-	/// </summary>
-	static void NewGame()
-	{
-		StoreUI storeUI = Game.UI<StoreUI>("StoreUI");
-		if (storeUI != null && storeUI.isShow) storeUI.CloseStore();
-		Game.NewGame();
-	}
-
 	/// <summary>The screens of the running store, never confirmed.</summary>
 	static readonly string[] Store = { "StoreUI", "MainUI", "GuideUI" };
 
@@ -76,7 +65,7 @@ public class DayTests
 	[Fact]
 	public void HudShowsTheRunningDay()
 	{
-		NewGame();
+		Game.NewGame();
 		Game.ClearPopups();
 		Assert.Equal("06:00", Clock());
 		Assert.Equal("50", Game.Text("MainUI/txt_coin"));
@@ -98,7 +87,7 @@ public class DayTests
 	[Fact]
 	public void PopupsPauseTheClockAndTheStoreClosesAt23()
 	{
-		NewGame();
+		Game.NewGame();
 		// The first tutorial talk holds the clock at the opening hour.
 		Game.Wait(12);
 		Assert.Equal("06:00", Clock());
@@ -131,7 +120,7 @@ public class DayTests
 	[Fact]
 	public void BrowseTheFloors()
 	{
-		NewGame();
+		Game.NewGame();
 		Game.ClearPopups();
 		// Setup: a second floor (as the floor talent adds it) and the guide ended, which hides the
 		// floor switcher while it runs.
@@ -165,7 +154,7 @@ public class DayTests
 	[Fact]
 	public void UpkeepAndSalariesArePaidInTheMorning()
 	{
-		NewGame();
+		Game.NewGame();
 		RunTo("ShowRankUpUI");
 		Game.Click("ShowRankUpUI/panel/btn_confirm");
 		int money = Game.Mgr.Money;
@@ -185,7 +174,7 @@ public class DayTests
 	[Fact]
 	public void CloseTheDayWithReportSettlementAndRankUp()
 	{
-		NewGame();
+		Game.NewGame();
 		RunTo("DailyUI");
 		int turnover = Game.Mgr.GetTodayIncomeData().turnover;
 		int score = Game.Mgr.TodayFeedbackList.Sum(f => f.score);
@@ -233,7 +222,7 @@ public class DayTests
 	[Fact]
 	public void SatisfactionSheet()
 	{
-		NewGame();
+		Game.NewGame();
 		RunTo("PurchaseListUI");
 		Game.Click("PurchaseListUI/panel/btn_confirm");
 		// Setup: a bench in storage (bought as in job 4) placed for the day: its users praise it.
@@ -273,7 +262,7 @@ public class DayTests
 	[Fact]
 	public void Day15EndsTheBuildAndANewGameStarts()
 	{
-		NewGame();
+		Game.NewGame();
 		// Fourteen days, each closed with its report and opened with its purchase list.
 		RunTo("AnnouncementUI");
 		Assert.Equal(14, Game.Mgr.GetCurrDay());

@@ -73,22 +73,46 @@ public class FairTests
 		return n;
 	}
 
+	/// <summary>Setup: a second clerk joins the store, as a hire does.</summary>
+	static ClerkData AddClerk()
+	{
+		ClerkData b = ClerkFormulaUtility.CreateClerkDataWithEduType(2);
+		b.bodyAssets = "mb1";
+		Game.Mgr.AddNewClerk(b);
+		EventData e = new EventData("GET_NEW_CLERK");
+		e.SetParameter("clerkDA", b);
+		e.Send();
+		e.CleanUp();
+		return b;
+	}
+
 	[Fact]
 	public void TradeFairFromTheStoreToItsRewardAndTheNextDay()
 	{
 		Game.NewGame();
+		AddClerk();
 		// How often the login scenery drew from Random depends on the tests run before (frame
 		// timing), so the fair's draws are seeded here, in the store.
-		UnityEngine.Random.InitState(2);
+		UnityEngine.Random.InitState(3);
 		OpenFairDay();
 		Assert.Equal("今天是展会日，准备好参加展会了吗？", Talk());
 		Game.Click("ConversationUI/UI_mask");
 		Game.Wait(1);
 
-		// Prepare: the store's clerk is sent, and the fair is joined.
+		// Prepare: the store's two clerks are sent, and the fair is joined.
 		AssertScreens("StoreUI", "FairPrepareUI", "MainUI", "GuideUI");
 		PickClerk("clerk1", "ClerkListItemUI(Clone)");
+		PickClerk("clerk2", "ClerkListItemUI(Clone)");
 		Assert.Equal("<color=#00deff>李狗蛋</color>", Game.Text(Prepare + "clerk1/stat_name/txt_name"));
+		// Heard before the fair's own listeners: the goods of a box that was being shelved when its
+		// attacker was fought off.
+		List<FairPropsInfoData> keptBoxed = new List<FairPropsInfoData>();
+		EventDelegate onBoxDefended = e =>
+		{
+			FairStoreBoxEntityData box = e.GetParameter<FairStoreBoxEntityData>("fsbDA");
+			if (box.storeIndex == 0 && e.GetParameter<ResultType>("res") == ResultType.Success && box.HasProps() && box.IsInBox) keptBoxed.Add(box.fpiDA);
+		};
+		BaseSingle<EventManager>.GetInstance().AddListener("FAIR_DEFENSE_BOX_RESULT", onBoxDefended);
 		Game.Click("FairPrepareUI/panel/btn_corp");
 		Game.Wait(7);
 		Assert.True(Game.Shown("FairLoadingUI"));
@@ -156,12 +180,17 @@ public class FairTests
 			}
 		}
 		BaseSingle<EventManager>.GetInstance().RemoveListener("FAIR_DEFENSE_ROBGUEST_RESULT", onDefended);
+		BaseSingle<EventManager>.GetInstance().RemoveListener("FAIR_DEFENSE_BOX_RESULT", onBoxDefended);
 
 		Assert.Equal(21, Game.Mgr.GetCurrHour());
 		Assert.True(buses > 0);
 		// Visitors bought all our goods and paid at our counter.
 		Assert.True(counter);
 		Assert.Equal(0, Ours.propsList.Sum(p => p.storeCount));
+		// Goods left boxed when a rival's attack on their box was fought off went back to the
+		// clerks' shelving: shelved and sold too.
+		Assert.NotEmpty(keptBoxed);
+		Assert.All(keptBoxed, p => Assert.Equal(0, p.storeCount));
 		Assert.True(Ours.sellCount > 0);
 		Assert.Contains("<color=#00ff00>纸巾</color>已经售罄！请及时上架新商品！", tips);
 		Assert.Equal("销量：" + Ours.sellCount, Game.Text(Lane + "/sale/txt_sale"));
@@ -227,14 +256,7 @@ public class FairTests
 	public void PrepareNeedsAClerkAndListsEachClerkOnce()
 	{
 		Game.NewGame();
-		// Setup: a second clerk joins the store, as a hire does.
-		ClerkData b = ClerkFormulaUtility.CreateClerkDataWithEduType(2);
-		b.bodyAssets = "mb1";
-		Game.Mgr.AddNewClerk(b);
-		EventData e = new EventData("GET_NEW_CLERK");
-		e.SetParameter("clerkDA", b);
-		e.Send();
-		e.CleanUp();
+		ClerkData b = AddClerk();
 		OpenFairDay();
 		Game.ClearPopups();
 		ClerkData a = Game.Mgr.GetClerk(0);
