@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,7 +32,14 @@ public class QuestTests
 
 	static Vector2 Pos(string path) { return ((RectTransform)Node(path)).anchoredPosition; }
 
-	static string Icon(string path) { return Node(path).GetComponent<Image>().sprite.name; }
+	/// <summary>The sprite names of the active images under SCREEN, by path, as `look` prints them.</summary>
+	static Dictionary<string, string> Images(string screen)
+	{
+		Dictionary<string, string> images = new Dictionary<string, string>();
+		foreach (string line in Game.P.Look(screen))
+			if (line.StartsWith("image  ")) images[line.Substring(7, line.IndexOf(" = ") - 7)] = line.Substring(line.IndexOf(" = ") + 3);
+		return images;
+	}
 
 	/// <summary>Opens the quest tab of the feedback sheet from the main screen.</summary>
 	static void OpenQuests()
@@ -85,16 +93,16 @@ public class QuestTests
 		return seen;
 	}
 
-	// 打架: presses, round after round, the button of each icon in the row (icon N is a copy of
-	// passItemUI N); returns the number of rows.
+	// 打架: presses, round after round, the button of each thief in the row as `look` shows it (a copy
+	// of passItemUI N); returns the number of rows.
 	static int PlayFight()
 	{
 		string panel = "MiniGameUI_type3/Panel/Panel/";
 		int rounds = 0;
 		for (; !Game.Shown("ShowMiniGameResaultUI"); rounds++)
 		{
-			foreach (Transform icon in Children(panel + "passCon"))
-				if (icon.gameObject.activeSelf) Game.Click(panel + "btn_" + icon.name.Substring(10, 1));
+			foreach (string path in Images("MiniGameUI_type3").Keys)
+				if (path.Contains("/passCon/passItemUI")) Game.Click(panel + "btn_" + path.Substring(path.IndexOf("passItemUI") + 10, 1));
 			Game.Wait(0.7f);
 		}
 		return rounds;
@@ -117,20 +125,26 @@ public class QuestTests
 		}
 	}
 
-	// 翻牌: remembers the nine cards, then picks the one each question asks for.
+	// 翻牌: remembers the nine cards `look` shows, then picks the one each question asks for.
 	static void PlayCards()
 	{
 		string panel = "MiniGameUI_type5/Panel/Panel/";
+		// The cards turn up one by one.
 		List<string> cards = new List<string>();
-		for (int i = 1; i <= 9; i++) cards.Add(Icon(panel + "part1/tileCon/miniGame5Item" + i + "/obj/img_icon"));
+		for (int i = 0; i < 300 && cards.Count < 9; i++)
+		{
+			Game.P.Frames(0);
+			cards = Images("MiniGameUI_type5").Where(p => p.Key.Contains("/part1/tileCon/") && p.Key.EndsWith("/obj/img_icon")).Select(p => p.Value).ToList();
+		}
 		while (!Game.Shown("ShowMiniGameResaultUI"))
 		{
 			Game.Wait(0.5f);
 			if (!Node(panel + "part2").gameObject.activeSelf || !Node(panel + "btn_1").GetComponent<Button>().interactable) continue;
 			string ask = Game.Text(panel + "part2/txt_desc");
+			Dictionary<string, string> images = Images("MiniGameUI_type5");
 			for (int i = 1; i <= 3; i++)
 			{
-				int n = cards.FindAll(c => c == Icon(panel + "part2/miniGame5Item" + i + "/obj/img_icon")).Count;
+				int n = cards.FindAll(c => c == images[panel + "part2/miniGame5Item" + i + "/obj/img_icon"]).Count;
 				if (ask.Contains("没有出现过") ? n == 0 : ask.Contains("重复出现") ? n == 2 : n > 0)
 				{
 					Game.Click(panel + "btn_" + i);
@@ -211,16 +225,14 @@ public class QuestTests
 		Assert.Equal(new List<string> { "<color=#00ff00>小学生</color> 帮小学生砍价买零食。", "<color=#00ff00>老大爷</color> 陪老大爷钓鱼。" }, Rows());
 		Assert.Equal(3, Game.Mgr.GetStoreVisitorInfoData(1).feedback);
 
-		// 上下浮标: holding the button raises the marker, letting go drops it; time runs out. (Here it
-		// cannot be won: the marker, 60..100 high, never covers the blank prefab's 100-high target.)
+		// 上下浮标: holding the button raises the marker, letting go drops it; time runs out.
 		StartQuest("老大爷");
-		string peddle = "MiniGameUI_type2/Panel/Panel/sld_peddle/img_peddle";
-		UIEventListener hold = Node("MiniGameUI_type2/Panel/btn_anli").GetComponent<UIEventListener>();
+		string peddle = "MiniGameUI_type2/Panel/Panel/sld_peddle/img_peddle", target = "MiniGameUI_type2/Panel/Panel/sld_peddle/img_target";
 		float y = Pos(peddle).y;
-		hold.OnPointerDown(null);
+		Assert.Equal("pressed MiniGameUI_type2/Panel/btn_anli", Game.P.Run("press MiniGameUI_type2/Panel/btn_anli")[0]);
 		Game.Wait(0.5f);
 		Assert.True(Pos(peddle).y > y + 90);
-		hold.OnPointerUp(null);
+		Game.P.Run("release MiniGameUI_type2/Panel/btn_anli");
 		Game.Wait(0.5f);
 		Assert.True(Pos(peddle).y < y + 30);
 		List<string> seen = Finish();
@@ -231,6 +243,19 @@ public class QuestTests
 		Assert.Equal(2, Game.Mgr.GetStoreVisitorInfoData(2).taskList[0].id);
 		Assert.Equal("2", Game.Text("FeedbackUI/Panel/btn_quest/redDot/txt_num"));
 		Assert.Contains("<color=#00ff00>老大爷</color> 陪老大爷钓鱼。", Rows());
+
+		// Played again, the marker held over the drifting target: won, and the task's 5 coins paid.
+		StartQuest("老大爷");
+		for (int i = 0; i < 900 && !Game.Shown("ShowMiniGameResaultUI"); i++)
+		{
+			Game.P.Run((Pos(peddle).y < Pos(target).y ? "press" : "release") + " MiniGameUI_type2/Panel/btn_anli");
+			Game.P.Frames(0);
+		}
+		seen = Finish();
+		Assert.Equal("win", seen[0]);
+		Assert.Contains("ShowTaskSuccess", seen);
+		Assert.Equal(coin + 5, Game.Mgr.Coin);
+		Assert.DoesNotContain(Rows(), r => r.Contains("老大爷"));
 		Game.AssertNoErrors();
 	}
 }

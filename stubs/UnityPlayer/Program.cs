@@ -1,11 +1,12 @@
 // Stand-in for the Unity player: it does the host's part and no more. It creates the first scene's
 // root object with the game's main behaviour, runs the engine stand-in's frame loop at 1/30 s and,
 // since nothing is drawn, reads one command a line from standard input:
-//   ui | look NAME | click PATH | wait SECONDS | quit
+//   ui | look NAME | click PATH | press PATH | release PATH | wait SECONDS | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace UnityPlayer
@@ -39,7 +40,11 @@ namespace UnityPlayer
 			// Prefabs are blank placeholders whose children appear on first look-up; the two prefabs
 			// whose children the game walks before looking any up get them here, as the content the
 			// player would load: CaseEffectRangeUI's 3x5 grid of cells "0".."14" and the combo icons
-			// of a shelf box (StoreCaseBoxItemUI).
+			// of a shelf box (StoreCaseBoxItemUI). So do the sizes the game reads from a prefab: the
+			// fishing mini-game's 400 high background and 40 high target.
+			Transform peddle = Resources.Load<GameObject>("UI/MiniGameUI_type2").transform.Find("Panel/Panel/sld_peddle");
+			((RectTransform)peddle.Find("bg")).sizeDelta = new Vector2(100, 400);
+			((RectTransform)peddle.Find("img_target")).sizeDelta = new Vector2(100, 40);
 			Transform grid = Resources.Load<GameObject>("UI/CaeEffectRangeUI").transform;
 			for (int i = 0; i < 15; i++) grid.Find(i.ToString());
 			Transform box = Resources.Load<GameObject>("UI/StoreCaseBoxItemUI").transform;
@@ -67,6 +72,8 @@ namespace UnityPlayer
 					case "ui": return Ui();
 					case "look": return Look(arg);
 					case "click": return new List<string> { Click(arg) };
+					case "press":
+					case "release": return new List<string> { Pointer(arg, cmd == "press") };
 					case "wait":
 						Frames(float.Parse(arg, CultureInfo.InvariantCulture));
 						return new List<string>();
@@ -88,7 +95,7 @@ namespace UnityPlayer
 			return list;
 		}
 
-		/// <summary>Active Texts (path and text) and Buttons (path, interactable) under screen NAME.</summary>
+		/// <summary>Active Texts (path and text), Images (path and sprite name) and Buttons (path, interactable) under screen NAME.</summary>
 		public List<string> Look(string name)
 		{
 			List<string> list = new List<string>();
@@ -100,6 +107,8 @@ namespace UnityPlayer
 			}
 			foreach (Text t in screen.GetComponentsInChildren<Text>())
 				list.Add("text   " + PathOf(t.transform) + " = " + t.text);
+			foreach (Image i in screen.GetComponentsInChildren<Image>())
+				list.Add("image  " + PathOf(i.transform) + " = " + (i.sprite == null ? "" : i.sprite.name));
 			foreach (Button b in screen.GetComponentsInChildren<Button>())
 				list.Add("button " + PathOf(b.transform) + (b.interactable ? "" : " (not interactable)"));
 			return list;
@@ -108,9 +117,7 @@ namespace UnityPlayer
 		/// <summary>Clicks the active Button at PATH, whose first segment is the screen name.</summary>
 		public string Click(string path)
 		{
-			string[] parts = path.Split('/');
-			Transform t = FindScreen(parts[0]);
-			for (int i = 1; i < parts.Length && t != null; i++) t = ActiveChild(t, parts[i]);
+			Transform t = At(path);
 			Button b = null;
 			if (t != null)
 				foreach (Button c in t.GetComponentsInChildren<Button>())
@@ -119,6 +126,30 @@ namespace UnityPlayer
 			if (!b.interactable) return path + " is not interactable";
 			b.onClick.Invoke();
 			return "clicked " + path;
+		}
+
+		/// <summary>Sends pointer down (press) or up (release) to the handlers on the active object at PATH.</summary>
+		public string Pointer(string path, bool down)
+		{
+			Transform t = At(path);
+			if (t == null) return "no active object " + path;
+			PointerEventData data = new PointerEventData(EventSystem.current);
+			foreach (IEventSystemHandler h in t.GetComponentsInChildren<IEventSystemHandler>())
+				if (((Component)h).transform == t)
+				{
+					if (down && h is IPointerDownHandler d) d.OnPointerDown(data);
+					if (!down && h is IPointerUpHandler u) u.OnPointerUp(data);
+				}
+			return (down ? "pressed " : "released ") + path;
+		}
+
+		/// <summary>The active object at PATH, whose first segment is the screen name.</summary>
+		Transform At(string path)
+		{
+			string[] parts = path.Split('/');
+			Transform t = FindScreen(parts[0]);
+			for (int i = 1; i < parts.Length && t != null; i++) t = ActiveChild(t, parts[i]);
+			return t;
 		}
 
 		/// <summary>Active children of the layers under UIRoot, in sibling order.</summary>
