@@ -73,24 +73,11 @@ public class FairTests
 		return n;
 	}
 
-	/// <summary>Setup: a second clerk joins the store, as a hire does.</summary>
-	static ClerkData AddClerk()
-	{
-		ClerkData b = ClerkFormulaUtility.CreateClerkDataWithEduType(2);
-		b.bodyAssets = "mb1";
-		Game.Mgr.AddNewClerk(b);
-		EventData e = new EventData("GET_NEW_CLERK");
-		e.SetParameter("clerkDA", b);
-		e.Send();
-		e.CleanUp();
-		return b;
-	}
-
 	[Fact]
 	public void TradeFairFromTheStoreToItsRewardAndTheNextDay()
 	{
 		Game.NewGame();
-		AddClerk();
+		StaffTests.AddClerk();
 		// How often the login scenery drew from Random depends on the tests run before (frame
 		// timing), so the fair's draws are seeded here, in the store.
 		UnityEngine.Random.InitState(3);
@@ -256,7 +243,7 @@ public class FairTests
 	public void PrepareNeedsAClerkAndListsEachClerkOnce()
 	{
 		Game.NewGame();
-		ClerkData b = AddClerk();
+		ClerkData b = StaffTests.AddClerk();
 		OpenFairDay();
 		Game.ClearPopups();
 		ClerkData a = Game.Mgr.GetClerk(0);

@@ -68,7 +68,7 @@ public class StaffTests
 	}
 
 	/// <summary>Setup: a second clerk joins the store, as a hire does (AddNewClerk, GET_NEW_CLERK).</summary>
-	static ClerkData AddClerk()
+	public static ClerkData AddClerk()
 	{
 		ClerkData cDA = ClerkFormulaUtility.CreateClerkDataWithEduType(2);
 		cDA.bodyAssets = "mb1";
