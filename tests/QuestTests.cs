@@ -37,7 +37,7 @@ public class QuestTests
 	{
 		Dictionary<string, string> images = new Dictionary<string, string>();
 		foreach (string line in Game.P.Look(screen))
-			if (line.StartsWith("image  ")) images[line.Substring(7, line.IndexOf(" = ") - 7)] = line.Substring(line.IndexOf(" = ") + 3);
+			if (line.StartsWith("image  ")) images[line.Substring(7, line.IndexOf(" = ") - 7)] = line.Substring(line.IndexOf(" = ") + 3, line.LastIndexOf(" at ") - line.IndexOf(" = ") - 3);
 		return images;
 	}
 

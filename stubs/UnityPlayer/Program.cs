@@ -41,10 +41,11 @@ namespace UnityPlayer
 			// whose children the game walks before looking any up get them here, as the content the
 			// player would load: CaseEffectRangeUI's 3x5 grid of cells "0".."14" and the combo icons
 			// of a shelf box (StoreCaseBoxItemUI). So do the sizes the game reads from a prefab: the
-			// fishing mini-game's 400 high background and 40 high target.
+			// fishing mini-game's 400 high background and 40 high target, which is drawn as an image.
 			Transform peddle = Resources.Load<GameObject>("UI/MiniGameUI_type2").transform.Find("Panel/Panel/sld_peddle");
 			((RectTransform)peddle.Find("bg")).sizeDelta = new Vector2(100, 400);
 			((RectTransform)peddle.Find("img_target")).sizeDelta = new Vector2(100, 40);
+			peddle.Find("img_target").gameObject.AddComponent<Image>();
 			Transform grid = Resources.Load<GameObject>("UI/CaeEffectRangeUI").transform;
 			for (int i = 0; i < 15; i++) grid.Find(i.ToString());
 			Transform box = Resources.Load<GameObject>("UI/StoreCaseBoxItemUI").transform;
@@ -95,7 +96,7 @@ namespace UnityPlayer
 			return list;
 		}
 
-		/// <summary>Active Texts (path and text), Images (path and sprite name) and Buttons (path, interactable) under screen NAME.</summary>
+		/// <summary>Active Texts (path and text), Images (path, sprite name and anchored position) and Buttons (path, interactable) under screen NAME.</summary>
 		public List<string> Look(string name)
 		{
 			List<string> list = new List<string>();
@@ -108,7 +109,8 @@ namespace UnityPlayer
 			foreach (Text t in screen.GetComponentsInChildren<Text>())
 				list.Add("text   " + PathOf(t.transform) + " = " + t.text);
 			foreach (Image i in screen.GetComponentsInChildren<Image>())
-				list.Add("image  " + PathOf(i.transform) + " = " + (i.sprite == null ? "" : i.sprite.name));
+				list.Add("image  " + PathOf(i.transform) + " = " + (i.sprite == null ? "" : i.sprite.name)
+					+ " at " + Mathf.RoundToInt(i.rectTransform.anchoredPosition.x) + "," + Mathf.RoundToInt(i.rectTransform.anchoredPosition.y));
 			foreach (Button b in screen.GetComponentsInChildren<Button>())
 				list.Add("button " + PathOf(b.transform) + (b.interactable ? "" : " (not interactable)"));
 			return list;
