@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// 员工属性数据
@@ -60,14 +61,14 @@ public class ClerkAttribVO : BaseVO
     {
         this.id = int.Parse(jsonData["id"].ToString());
         this.major = jsonData["major"].ToString();
-        // float.Parse uses the current culture, so a decimal point may fail to parse under
-        // cultures that use a comma.
-        this.eloq = float.Parse(jsonData["eloq"].ToString());
-        this.cashier = float.Parse(jsonData["cashier"].ToString());
-        this.speed = float.Parse(jsonData["speed"].ToString());
-        this.restock = float.Parse(jsonData["restock"].ToString());
-        this.carry = float.Parse(jsonData["carry"].ToString());
-        this.arrange = float.Parse(jsonData["arrange"].ToString());
+        // float.Parse uses the invariant culture, so a decimal point parses the same under
+        // every culture.
+        this.eloq = float.Parse(jsonData["eloq"].ToString(), CultureInfo.InvariantCulture);
+        this.cashier = float.Parse(jsonData["cashier"].ToString(), CultureInfo.InvariantCulture);
+        this.speed = float.Parse(jsonData["speed"].ToString(), CultureInfo.InvariantCulture);
+        this.restock = float.Parse(jsonData["restock"].ToString(), CultureInfo.InvariantCulture);
+        this.carry = float.Parse(jsonData["carry"].ToString(), CultureInfo.InvariantCulture);
+        this.arrange = float.Parse(jsonData["arrange"].ToString(), CultureInfo.InvariantCulture);
         this.desc = jsonData["desc"].ToString();
     }
 }
