@@ -187,6 +187,7 @@ public class ClerkListItemUI : BaseUI
         img_head.gameObject.SetActive(false);
         txt_name.gameObject.SetActive(false);
         txt_tip2.gameObject.SetActive(false);
+        txt_salary.gameObject.SetActive(false);
         txt_tip.gameObject.SetActive(true);
         txt_tip.text = str;
         btn.interactable = false;
