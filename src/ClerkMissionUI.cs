@@ -237,6 +237,7 @@ public class ClerkMissionUI : BaseUI
         }
         // Every page change selects the first slot on that page.
         if (cmVOList.Count > 0) {
+            SetSelectItem(null);
             SetSelectItem(itemList[0]);
         }
     }
