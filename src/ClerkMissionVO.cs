@@ -47,9 +47,9 @@ public class ClerkMissionVO : BaseVO
 
         this.award = new Dictionary<int, int>();
         string[] awardArr = jsonData["award"].ToString().Split('|');
-        // Award entries are "id,count" joined by "|". A single entry with no "|" is skipped and
-        // leaves award empty, as does an empty field.
-        if (awardArr.Length > 1)
+        // Award entries are "id,count" joined by "|". A field with no "," such as "0" or an empty
+        // one leaves award empty.
+        if (awardArr.Length > 1 || awardArr[0].Contains(","))
         {
             foreach (string itemId in awardArr)
             {
