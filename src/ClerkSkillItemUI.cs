@@ -10,6 +10,7 @@ public class ClerkSkillItemUI : BaseUI {
 	private GameObject select;
 	private Text txt_name;
 	private Button  btn;
+	private bool locked;
 	private GameObject ani_new;
 	public ClerkPreferenceVO cpVO;
 	public ClerkSkillItemUI (GameObject _assets) : base (_assets){
@@ -30,8 +31,8 @@ public class ClerkSkillItemUI : BaseUI {
 			}
 			if(onClickDispatcher == null){
 				onClickDispatcher = new EventDispatcher<EventData>() ;
-				// First access turns the button back on, even if setData(-1) had disabled it.
-				btn.interactable = true;
+				// First access turns the button back on, unless setData(-1) has locked it.
+				btn.interactable = !locked;
 				btn.onClick.AddListener(()=>{
 					onClickDispatcher.Dispatcher(null);
 				});
@@ -62,7 +63,9 @@ public class ClerkSkillItemUI : BaseUI {
 			txt_name.text = "????";
 			txt_name.color = Color.white ;
 			btn.interactable = false;
+			locked = true;
 		}else{
+			locked = false;
 			cpVO = ConfigManager.GetInstance().GetClerkPreferenceVO(cpID);
 			txt_name.text = cpVO.name;
 			// The "new" marker is cleared on every real entry; call SetNew after setData to keep
