@@ -234,8 +234,8 @@ public class DailyUI : BaseUI
         for (int i = itemCount - 2; i >= 0; i--)
         {
             item1 = txtList[i];
-            // The list is taken to end with today. With 4 entries on day 20, slots 0..2 show 18,
-            // 19 and 20 under this formula, and slots above 2 are hidden.
+            // The list is taken to end with today. With 4 entries on day 20, slots 0..2 show 17,
+            // 18 and 19 under this formula, and slots above 2 are hidden.
             if (i > list.Count - 2)
             {
                 txtList[i].gameObject.SetActive(false);
@@ -243,7 +243,7 @@ public class DailyUI : BaseUI
             else
             {
                 txtList[i].gameObject.SetActive(true);
-                item1.text = (currDay - (list.Count - 2) + i).ToString();
+                item1.text = (currDay - (list.Count - 1) + i).ToString();
                 item1.color = Color.white;
             }
         }
@@ -408,8 +408,8 @@ public class DailyUI : BaseUI
     }
 
     /// <summary>
-    /// Grants every rank-up entry with currRank &lt;= rank &lt;= preRank. Entries are read from
-    /// last to first, and the read stops at the first one ranked worse than preRank, so the
+    /// Grants every rank-up entry with currRank &lt;= rank &lt; preRank. Entries are read from
+    /// last to first, and the read stops at the first one not ranked better than preRank, so the
     /// dictionary order must run from worst to best rank.
     /// </summary>
     public void CheckOpenRankUp(int preRank,int currRank)
@@ -421,7 +421,7 @@ public class DailyUI : BaseUI
         for (int i = list.Count - 1; i >= 0; i--)
         {
             vo = list[i];
-            if (preRank < vo.rank)
+            if (preRank <= vo.rank)
                 break;
             if (currRank <= vo.rank)
             {
