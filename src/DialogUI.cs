@@ -32,6 +32,7 @@ public class DialogUI : BaseUI
     /// </summary>
     public Text txt_info;
     public System.Action<DialogUIResult> callback;
+    private int showSerial;
 
 
     public DialogUI(GameObject _assets)
@@ -78,6 +79,7 @@ public class DialogUI : BaseUI
         Instance.txt_title.text = title;
         Instance.txt_info.text = info;
         Instance.callback = callback;
+        Instance.showSerial++;
         // isShowCancel decides between two layouts: the confirm and cancel pair, or confirm2 on
         // its own. isShowClose is not read here.
         Instance.btn_confirm.gameObject.SetActive(isShowCancel);
@@ -161,23 +163,29 @@ public class DialogUI : BaseUI
     }
     private void OnCancelClcik()
     {
+        int serial = showSerial;
         if (callback != null)
         {
-            callback(DialogUIResult.Cancel);
+            System.Action<DialogUIResult> cb = callback;
             callback = null;
+            cb(DialogUIResult.Cancel);
         }
-        BaseSingle<UIManager>.GetInstance().HideUI(DialogUI.UIName);
+        if (serial == showSerial)
+            BaseSingle<UIManager>.GetInstance().HideUI(DialogUI.UIName);
     }
 
     private void OnConfirmClcik()
     {
+        int serial = showSerial;
         if (callback != null)
         {
+            System.Action<DialogUIResult> cb = callback;
+            callback = null;
             // The callback runs before the dialog is hidden. Any UI it opens, like the clerk
             // conversation, is shown while this dialog is still open.
-            callback(DialogUIResult.Confirm);
-            callback = null;
+            cb(DialogUIResult.Confirm);
         }
-        BaseSingle<UIManager>.GetInstance().HideUI(DialogUI.UIName);
+        if (serial == showSerial)
+            BaseSingle<UIManager>.GetInstance().HideUI(DialogUI.UIName);
     }
 }
