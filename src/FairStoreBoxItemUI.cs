@@ -314,8 +314,9 @@ public class FairStoreBoxItemUI : BaseUI
                 return;
             }
         }
-        // This line runs without the null check above, so img_fist must exist here.
-        img_fist.gameObject.SetActive(false);
+        // Prefabs without a fist mark leave img_fist null.
+        if (img_fist != null)
+            img_fist.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -335,8 +336,9 @@ public class FairStoreBoxItemUI : BaseUI
                 }
             }
         }
-        // This line runs without the null check above, so img_fix must exist here.
-        img_fix.gameObject.SetActive(false);
+        // Prefabs without a fix mark leave img_fix null.
+        if (img_fix != null)
+            img_fix.gameObject.SetActive(false);
     }
 
     /// <summary>
