@@ -225,8 +225,10 @@ public class FairUI : BaseUI
                         else
                         {
                             FairPropsInfoUI.ShowPropsInfoUI(fbiUI.boxEtyDA);
-                            // These listeners are added on each such click and are not removed
-                            // here.
+                            // These listeners are added on each such click after the earlier
+                            // ones are cleared.
+                            FairPropsInfoUI.OnCaseReset.RemoveAllListener();
+                            FairPropsInfoUI.OnRemoveProps.RemoveAllListener();
                             FairPropsInfoUI.OnCaseReset.AddListener((EventData e3) =>
                             {
                                 BaseSingle<UIManager>.GetInstance().HideUI("FairPropsInfoUI");
@@ -379,6 +381,7 @@ public class FairUI : BaseUI
     {
         FairStoreEntityData setUpFairStoreData = fairMgr.GetFairStoreData(ui.boxEtyDA.storeIndex);
         FairPropsListUI.ShowFairCaseSetProps(ui.boxEtyDA);
+        FairPropsListUI.OnSelectProps.RemoveAllListener();
         FairPropsListUI.OnSelectProps.AddListener((EventData e2) =>
         {
             FairPropsListUI.OnSelectProps.RemoveAllListener();
