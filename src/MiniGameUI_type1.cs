@@ -180,6 +180,7 @@ public class MiniGameUI_type1 : BaseMiniGameUI {
         passTime += t;
         // Running out of time settles using wherever the line stands at that moment.
         if(passTime >= lifeTime) {
+            RemoveListener();
             runner.Stop();
             GameRunner.CurrMainRunner.StopCoroutine(showTalkCoroutine);
 
