@@ -179,6 +179,7 @@ public class MiniGameUI_type2 :BaseMiniGameUI {
     protected override void RemoveListener() {
         UIEventListener.Get(btn_anli.gameObject).onDownHandler = null;
         UIEventListener.Get(btn_anli.gameObject).onUpHandler = null;
+        isClickDown = false;
     }
 
     private void OnBtnDownHandle(UIEventData e) {
