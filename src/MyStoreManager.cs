@@ -319,6 +319,7 @@ public class MyStoreManager : BaseSingle<MyStoreManager>
         frontCaseEty = frontCaseEtys[2];
         frontCaseEty.SetCase(10);
         frontCaseEty.buildTime = 0f;
+        frontCaseEty.BuildingCase(0f);
       
         // Runtime lists are emptied on every new game, since this manager is not saved and is
         // rebuilt from level data.
