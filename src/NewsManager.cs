@@ -132,7 +132,7 @@ public class NewsManager : BaseSingle<NewsManager> {
 		int rWeight = UnityEngine.Random.Range(0,totalWeight);
 		foreach(NewsVO a in nVOList)
 		{
-			if(rWeight <= a.weight)
+			if(rWeight < a.weight)
 			{
 				return a;
 			}else{
