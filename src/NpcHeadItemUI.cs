@@ -255,6 +255,8 @@ public class NpcHeadItemUI : BaseUI
         clerkUI.ShowUI();
         img_icon.gameObject.SetActive(false);
         txt_nickname.text = da.ColorName;
+        txt_nickname.gameObject.SetActive(true);
+        img_visitor.gameObject.SetActive(false);
         // The frame, banner, star and crown sprites follow eduLV, while the number of stars
         // follows lv. For example, lv 2 with eduLV 4 gives the StarConLv2 prefab with "star4"
         // sprites.
