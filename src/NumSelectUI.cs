@@ -172,6 +172,7 @@ public class NumSelectUI : BaseUI {
         if (onSelectNumConfirmDispatcher != null) {
             eda.SetParameter("count", confirmCount);
             onSelectNumConfirmDispatcher.Dispatcher(eda);
+            onSelectNumConfirmDispatcher.RemoveAllListener();
         }
     }
 }
