@@ -283,6 +283,7 @@ public class PlanListUI : BaseUI
 
         if (planList.Count > 0)
         {
+            SetSelectItem(null);
             SetSelectItem(itemList[0]);
         }
     }
