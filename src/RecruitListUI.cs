@@ -293,6 +293,7 @@ public class RecruitListUI: BaseUI
         // with an empty list the current selection stays.
         if (rlVOList.Count > 0)
         {
+            SetSelectItem(null);
             SetSelectItem(itemList[0]);
         }
     }
