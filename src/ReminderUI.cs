@@ -45,8 +45,8 @@ public class ReminderUI : BaseUI
 	
 		RectTransform pnl_content = GetComponentByChild<RectTransform>("Panel");
 		expandUI = new ReminderExpandUI (((Transform)pnl_content.Find ("expand")).gameObject);
-		// This listener is permanent; SetReminderExpandContent adds a second one that removes
-		// every listener on the first close.
+		// SetReminderExpandContent clears this listener and adds its own one that removes
+		// every listener on close.
 		expandUI.OnClose.AddListener ((EventData e) => {
 			if(onConfirmDispatcher != null)
 			{
@@ -73,8 +73,9 @@ public class ReminderUI : BaseUI
 	public void SetReminderExpandContent(string str)
 	{
 		expandUI.ShowUI ();
-		// The added listener removes all OnClose listeners, including the one from InitUI, so
-		// after the first close only the copy added by each later call remains.
+		// Existing OnClose listeners, including the one from InitUI, are cleared first so
+		// only the listener added here fires on close.
+		expandUI.OnClose.RemoveAllListener();
 		expandUI.OnClose.AddListener ((EventData e) => {
 			expandUI.OnClose.RemoveAllListener();
 			if(onConfirmDispatcher != null)
