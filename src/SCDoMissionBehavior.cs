@@ -46,6 +46,7 @@ public class SCDoMissionBehavior : BaseStoreClerkBehavior {
     private void DoMission() {
         // The mission counts as done when game time reaches missionTime.
         if (BaseSingle<GameManager>.GetInstance().GamePassTime >= clerkEty.data.missionTime) {
+            fun = null;
             ConvContentVO cCVO = BaseSingle<ConfigManager>.GetInstance().GetConvContentVO(116);
             List<string> convList = cCVO.GetRandomConvContent();
             // The list is copied so replacing the name placeholder does not change the configured
