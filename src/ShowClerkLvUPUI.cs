@@ -607,9 +607,10 @@ public class ShowClerkLvUPUI : BaseUI
         while(true)
         {
             // The bar fills at 1 unit per second. On reaching 1 it wraps to 0, as on a level-up,
-            // and it stops at the first frame that crosses tarX from below.
+            // and it stops at the first frame that crosses tarX from below, or at the wrap when
+            // tarX is 0.
             float nextX = (scale.x + Time.deltaTime);
-            if(scale.x <tarX && nextX >= tarX)
+            if((scale.x <tarX && nextX >= tarX) || (tarX <= 0 && nextX >= 1))
             {
                 scale.x = tarX;
                 sld_exp.localScale = scale;
