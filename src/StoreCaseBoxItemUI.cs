@@ -121,6 +121,9 @@ public class StoreCaseBoxItemUI : BaseUI {
     public override void HideUI() {
         base.HideUI();
         this.RemoveListener();
+        if (boxEtyDA != null) {
+            boxEtyDA.OnPropsChange.RemoveListener(OnPropsChangeHandle);
+        }
         boxEtyDA = null;
         caseEtyDA = null;
         spiDA = null;
