@@ -64,6 +64,10 @@ public class StoreCaseItemUI : BaseUI
 		RemoveListener ();
 		// Hiding drops the case reference, so SetData must be called again before RenderView or
 		// the effect tips can run.
+		if (caseEtyDA != null) {
+			caseEtyDA.OnPropsComboChange.RemoveListener (OnPropsComboChangeHandle);
+			caseEtyDA.OnCaseChange.RemoveListener (OnCaseChangeHandle);
+		}
 		caseEtyDA = null;
 		sldUI.HideUI ();
 	}
@@ -532,6 +536,10 @@ public class StoreCaseItemUI : BaseUI
 		}
 		boxItemList.Clear ();
 		boxItemList = null;
+		if (caseEtyDA != null) {
+			caseEtyDA.OnPropsComboChange.RemoveListener (OnPropsComboChangeHandle);
+			caseEtyDA.OnCaseChange.RemoveListener (OnCaseChangeHandle);
+		}
 		caseEtyDA = null;
 		sldUI.CleanUp ();
 		sldUI = null;
