@@ -59,6 +59,7 @@ public class StoreFrontCaseItemUI : BaseUI
 		base.HideUI();
 		RemoveListener();
 		// Dropping the data on hide lets a pooled cell be rebound to a different case by SetData.
+		if (sfcEtyDA != null) sfcEtyDA.OnCaseChange.RemoveListener(OnCaseChangeHandle);
 		sfcEtyDA = null;
 		sldUI.HideUI();
 	}
