@@ -227,9 +227,10 @@ public class StoreInfoIncomeUI : BaseUI {
             }
         }
 
-        // The last label slot is always shown as today and tinted green, orange or neutral by
-        // today's turnover from GameManager, not from dataList.
-        Text today = txtList[itemCount - 1];
+        // The label slot of the newest shown entry is shown as today and tinted green, orange or
+        // neutral by today's turnover from GameManager, not from dataList.
+        int todaySlot = Mathf.Clamp(dataList.Count - 1, 0, itemCount - 1);
+        Text today = txtList[todaySlot];
         today.gameObject.SetActive(true);
         int tb = GameManager.GetInstance().GetTodayIncomeData().turnover;
         Image bg = UIUtility.GetComponentByChild<Image>(today.transform, "bg");
@@ -251,9 +252,8 @@ public class StoreInfoIncomeUI : BaseUI {
             today.color = Color.white;
         }
 
-        // Relabels the rest shifted by one, so with today taking the last slot, entry Count-2
-        // lines up with the slot just before it.
-        for (int i = itemCount - 2; i >= 0; i--)
+        // Relabels the slots before today's, counting back from today as the bars do.
+        for (int i = todaySlot - 1; i >= 0; i--)
         {
             today = txtList[i];
             if (i > dataList.Count - 2)
@@ -263,7 +263,7 @@ public class StoreInfoIncomeUI : BaseUI {
             else
             {
                 txtList[i].gameObject.SetActive(true);
-                today.text = (todayIndex - (dataList.Count - 2) + i) + "";
+                today.text = (todayIndex - (dataList.Count - 1) + i) + "";
                 today.color = Color.white;
             }
         }
