@@ -154,9 +154,9 @@ public class StoreInsideCaseEntityData : StoreBaseCaseEntityData
         Maintain = 0;
         if (IsActivity)
         {
-            // Only the case-to-case bonuses feed the upkeep. For example, base 10 with a rate of
+            // The case-to-case and floor-theme bonuses feed the upkeep. For example, base 10 with a rate of
             // 0.25 and a flat bonus of 0 gives Ceil(12.5) = 13.
-            Maintain = Mathf.CeilToInt(caseVO.maintain * (1 + CCMaintainRate) + CCMaintain);
+            Maintain = Mathf.CeilToInt(caseVO.maintain * (1 + CCMaintainRate + FCMaintainRate) + CCMaintain + FCMaintain);
         }
     }
 
