@@ -39,8 +39,8 @@ public class StorePropsInfoData : BaseVO {
 
     public bool IsOnSell {
         get {
-            // A null position is not equal to string.Empty, so it also counts as on sale.
-            if (caseBoxPos != string.Empty) {
+            // A null or empty position means the goods are not on sale.
+            if (!string.IsNullOrEmpty(caseBoxPos)) {
                 return true;
             }
             return false;
