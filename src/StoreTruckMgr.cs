@@ -110,6 +110,8 @@ public class StoreTruckMgr {
         }
 
         if (msMgr.needPlaceAnOrderProps.Count > 0) {
+            // A truck still out from before is recovered, so the new one does not leave it behind.
+            if (truckEty != null) RecoveryTruck();
             CreateNewTruck();
         }
     }
@@ -144,7 +146,8 @@ public class StoreTruckMgr {
     /// 回收
     /// </summary>
     public void RecoveryTruck() {
-        // Called through the truck's Recovery; truckEty must still be set here.
+        // Called through the truck's Recovery, or by OpenStore for a truck still out; truckEty must
+        // be set here.
         MyStoreManager.GetInstance().existenceTruckList.Remove(truckEty.data);
         truckEty.CleanUp();
         truckEty = null;
