@@ -196,12 +196,12 @@ public class SupplierUI : BaseUI
             BaseSingle<GameManager>.GetInstance().Coin -= pVO.signCost;
 
             ShowTipEffUI.ShowNewProps(pVO);
-            // This OnHide listener is never removed here, so each signing adds another handler to
-            // ShowTipEffUI.OnHide.
+            // ShowTipEffUI drops this listener when it hides. The panel is shown again before
+            // RenderPanel, which hides it for good once nothing is left to sign.
             ShowTipEffUI.OnHide.AddListener((EventData e) =>
             {
-                RenderPanel();
                 gameObject.SetActive(true);
+                RenderPanel();
                 eventMgr.Send("SIGN_NEW_PROPS");
                 eventMgr.Send("REFRESH_MARKET_TIPS");
             });
