@@ -86,8 +86,8 @@ public class UGUIReelAmination {
             ui = itemList[i];
             pos = ui.anchoredPosition;
             pos.x += moveSpeed * time;
-            // An item reaching x 0 goes behind the rightmost one, keeping the gap.
-            if (pos.x <= 0)
+            // An item whose right edge passes x 0 goes behind the rightmost one, keeping the gap.
+            if (pos.x <= -itemWidth)
             {
                 if (i == itemCount - 1)
                 {
