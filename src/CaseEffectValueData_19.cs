@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class CaseEffectValueData_19 : EffectValueData
 {
@@ -24,6 +25,6 @@ public class CaseEffectValueData_19 : EffectValueData
 		if (index != -1) {
 			temp [1] = temp [1].Remove (index, 1);
 		}
-		this.rate = float.Parse (temp [1]) * 0.01f;
+		this.rate = float.Parse (temp [1], CultureInfo.InvariantCulture) * 0.01f;
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class CaseEffectValueData_21 : EffectValueData
 {
@@ -23,7 +24,7 @@ public class CaseEffectValueData_21 : EffectValueData
 		index = temp [1].IndexOf ('%');
 		if (index != -1) {
 			temp [1] = temp [1].Remove (index, 1);
-			this.rate = float.Parse (temp [1]) * 0.01f;
+			this.rate = float.Parse (temp [1], CultureInfo.InvariantCulture) * 0.01f;
 		} else {
 			value = int.Parse (temp [1]);
 		}

@@ -1,5 +1,6 @@
 using System;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// 委托基础数据
@@ -50,7 +51,7 @@ public class CommissionVO : BaseVO
         // Requires a "min,max" pair, for example "0.1,0.5"; a single value throws an
         // IndexOutOfRangeException.
         string[] effectS = effect.Split(',');
-        this.effMinValue = float.Parse(effectS[0]);
-        this.effMaxValue = float.Parse(effectS[1]);
+        this.effMinValue = float.Parse(effectS[0], CultureInfo.InvariantCulture);
+        this.effMaxValue = float.Parse(effectS[1], CultureInfo.InvariantCulture);
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Lists visitors holding a task and runs each task's mini-game, then queues the result dialogs and
@@ -462,11 +463,11 @@ public class FeedbackQuestUI : BaseUI
                 sviDA = GameManager.GetInstance().GetStoreVisitorInfoData(int.Parse(setting_param[1]));
             }
             s_data.npcDA = sviDA;
-            s_data.limitTime = float.Parse(setting_param[2]);
-            s_data.speed = float.Parse(setting_param[3]);
+            s_data.limitTime = float.Parse(setting_param[2], CultureInfo.InvariantCulture);
+            s_data.speed = float.Parse(setting_param[3], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[4].Split('^');
-            s_data.respondRangeMin = float.Parse(setting_param2[0]);
-            s_data.respondRangeMax = float.Parse(setting_param2[1]);
+            s_data.respondRangeMin = float.Parse(setting_param2[0], CultureInfo.InvariantCulture);
+            s_data.respondRangeMax = float.Parse(setting_param2[1], CultureInfo.InvariantCulture);
             return s_data;
         }
         else if (tvo.gameType == MiniGameType.上下浮标)
@@ -479,16 +480,16 @@ public class FeedbackQuestUI : BaseUI
                 sviDA = GameManager.GetInstance().GetStoreVisitorInfoData(int.Parse(setting_param[1]));
             }
             s_data.npcDA = sviDA;
-            s_data.limitTime = float.Parse(setting_param[2]);
+            s_data.limitTime = float.Parse(setting_param[2], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[3].Split('^');
-            s_data.speedRangeMin = float.Parse(setting_param2[0]);
-            s_data.speedRangeMax = float.Parse(setting_param2[1]);
+            s_data.speedRangeMin = float.Parse(setting_param2[0], CultureInfo.InvariantCulture);
+            s_data.speedRangeMax = float.Parse(setting_param2[1], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[4].Split('^');
-            s_data.frequencyRangeMin = float.Parse(setting_param2[0]);
-            s_data.frequencyRangeMax = float.Parse(setting_param2[1]);
+            s_data.frequencyRangeMin = float.Parse(setting_param2[0], CultureInfo.InvariantCulture);
+            s_data.frequencyRangeMax = float.Parse(setting_param2[1], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[5].Split('^');
-            s_data.respondRangeMin = float.Parse(setting_param2[0]);
-            s_data.respondRangeMax = float.Parse(setting_param2[1]);
+            s_data.respondRangeMin = float.Parse(setting_param2[0], CultureInfo.InvariantCulture);
+            s_data.respondRangeMax = float.Parse(setting_param2[1], CultureInfo.InvariantCulture);
             return s_data;
         }
         else if (tvo.gameType == MiniGameType.打架)
@@ -501,7 +502,7 @@ public class FeedbackQuestUI : BaseUI
                 sviDA = GameManager.GetInstance().GetStoreVisitorInfoData(int.Parse(setting_param[1]));
             }
             s_data.npcDA = sviDA;
-            s_data.limitTime = float.Parse(setting_param[2]);
+            s_data.limitTime = float.Parse(setting_param[2], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[3].Split('^');
             s_data.roundRangeMin = int.Parse(setting_param2[0]);
             s_data.roundRangeMax = int.Parse(setting_param2[1]);
@@ -518,8 +519,8 @@ public class FeedbackQuestUI : BaseUI
             // For these two types, index 1 is a game subtype rather than a visitor id.
             s_data.gameType = int.Parse(setting_param[1]);
             s_data.targetID = int.Parse(setting_param[2]);
-            s_data.limitTime = float.Parse(setting_param[3]);
-            s_data.failTime = float.Parse(setting_param[4]);
+            s_data.limitTime = float.Parse(setting_param[3], CultureInfo.InvariantCulture);
+            s_data.failTime = float.Parse(setting_param[4], CultureInfo.InvariantCulture);
             s_data.targetScore = int.Parse(setting_param[5]);
             return s_data;
         }
@@ -528,8 +529,8 @@ public class FeedbackQuestUI : BaseUI
             MiniGameSettingData_type5 s_data = new MiniGameSettingData_type5();
             setting_param = tvo.gameSetting.Split(',');
             s_data.gameType = int.Parse(setting_param[1]);
-            s_data.limitTime = float.Parse(setting_param[2]);
-            s_data.preTime = float.Parse(setting_param[3]);
+            s_data.limitTime = float.Parse(setting_param[2], CultureInfo.InvariantCulture);
+            s_data.preTime = float.Parse(setting_param[3], CultureInfo.InvariantCulture);
             setting_param2 = setting_param[4].Split('^');
             s_data.roundRangeMin = int.Parse(setting_param2[0]);
             s_data.roundRangeMax = int.Parse(setting_param2[1]);

@@ -1,6 +1,7 @@
 using System;
 using LitJson;
 using UnityEngine;
+using System.Globalization;
 
 public class FeedbackVO : BaseVO
 {
@@ -42,7 +43,7 @@ public class FeedbackVO : BaseVO
         this.maxRange = int.Parse(valueRange[1]);
 
         // The percentage in the table is stored as a fraction, for example 150 becomes 1.5.
-        this.effect = float.Parse(jsonData["effect"].ToString()) * 0.01f;
+        this.effect = float.Parse(jsonData["effect"].ToString(), CultureInfo.InvariantCulture) * 0.01f;
 
         this.level = int.Parse(jsonData["level"].ToString());
     }

@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// A combination of shop items, loaded from config, with one shared effect. comboFlag is kept in
@@ -153,7 +154,7 @@ public class EffectValueData:BaseVO
 		if(i!=-1)
 		{//百分比的
 			str=str.Remove(i,1);
-			rate=float.Parse(str)*0.01f;
+			rate=float.Parse(str, CultureInfo.InvariantCulture)*0.01f;
 		}else{//具体数值
 			value=int.Parse(str);
 		}
