@@ -446,6 +446,9 @@ public class StoreCaseBoxItemUI : BaseUI {
     public override void CleanUp() {
         spiDA = null;
         caseEtyDA = null;
+        if (boxEtyDA != null) {
+            boxEtyDA.OnPropsChange.RemoveListener(OnPropsChangeHandle);
+        }
         boxEtyDA = null;
         popUI.CleanUp();
         popUI = null;

@@ -350,6 +350,7 @@ public class StoreFrontCaseItemUI : BaseUI
 
 		sldUI.CleanUp();
 		sldUI = null;
+		if (sfcEtyDA != null) sfcEtyDA.OnCaseChange.RemoveListener(OnCaseChangeHandle);
 		sfcEtyDA = null;
 
 		// The list is only cleared here, so tip objects still shown are not destroyed by CleanUp.
