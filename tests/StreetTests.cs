@@ -237,6 +237,15 @@ public class StreetTests
 		Assert.True(Game.Mgr.GetStorePropsInfoData(3).isSign);
 		Assert.False(Game.Mgr.GetStorePropsInfoData(5).isSign);
 
+		// Signing the last product left (the cola): the panel closes for good once the tip does.
+		foreach (int id in new[] { 5, 12 }) Game.Mgr.GetStorePropsInfoData(id).isSign = true;
+		Game.Click(Head); Game.Click(Head); Game.Wait(1);
+		Game.Click("SupplierUI/panel/btn_order");
+		Game.Wait(4);
+		Clear();
+		Assert.True(Game.Mgr.GetStorePropsInfoData(4).isSign);
+		Assert.False(Game.Shown("SupplierUI"));
+
 		// Once every product is signed the supplier only says so, and no panel opens.
 		foreach (int id in new[] { 4, 5, 12 }) Game.Mgr.GetStorePropsInfoData(id).isSign = true;
 		Game.Click(Head); Game.Click(Head); Game.Wait(1);
