@@ -220,6 +220,21 @@ public class DayTests
 	}
 
 	[Fact]
+	public void ARankUpRewardIsPaidOnlyOnce()
+	{
+		Game.NewGame();
+		// Setup: rank 995 was reached, and its reward paid, on an earlier day.
+		Game.Mgr.StoreRank = 995;
+		RunTo("DailyUI");
+		int money = Game.Mgr.Money;
+		Game.Wait(10);
+		// The store climbs past 995 again, and no reward is paid for it twice.
+		Assert.True(Game.Mgr.StoreRank < 995);
+		Assert.Equal(money, Game.Mgr.Money);
+		Game.AssertNoErrors();
+	}
+
+	[Fact]
 	public void SatisfactionSheet()
 	{
 		Game.NewGame();
