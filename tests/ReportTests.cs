@@ -97,6 +97,8 @@ public class ReportTests
 		// Income (the first tab): today's turnover by floor.
 		string income = Info + "StoreInfoIncomeUI(Clone)/";
 		Assert.Equal("今天报表", Game.Text(income + "bottomCon/txt_date"));
+		// Today's bar, the first and only one on day 1, is labelled as today.
+		Assert.Equal("今天", Game.Text(income + "txtCon/txt0/txt"));
 		Assert.Equal(today.turnover.ToString(), Game.Text(income + "itemCon/Income_totalProfit/txt_num"));
 		Assert.Equal("<color=#00ff00>+" + today.floorProfit[0] + "</color>", Game.Text(income + "itemCon/Income_profitItem1/txt_num"));
 		Assert.Equal("-" + today.tax + "(1%)", Game.Text(income + "itemCon/Income_tax/txt_num"));
