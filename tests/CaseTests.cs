@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 10 jobs 4, 5 and 7: buy, place, replace, remove and inspect display cases.</summary>
+/// <summary>Buy, place, replace, remove and inspect display cases.</summary>
 public class CaseTests
 {
 	const string Slot1 = "StoreUI/FloorCon/0层/StoreCaseItemUI(Clone)";

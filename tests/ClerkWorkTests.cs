@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7: the clerks' work as the dispatcher hands it out.</summary>
+/// <summary>The clerks' work as the dispatcher hands it out.</summary>
 public class ClerkWorkTests
 {
 	/// <summary>The existing child named so (Find on a placeholder would create it).</summary>
@@ -18,7 +18,7 @@ public class ClerkWorkTests
 	{
 		Game.NewGame();
 		GoodsTests.Clear();
-		// Setup: a staff lounge in storage (buying it is issue 10 job 4), and the clerk's stamina
+		// Setup: a staff lounge in storage (bought as in CaseTests), and the clerk's stamina
 		// all but spent in its own data (tired is hp 0).
 		Game.Mgr.GetStoreCaseInfoData(6).storeCount = 1;
 		StoreClerkEntity clerk = GoodsTests.Clerk();

@@ -240,7 +240,7 @@ public class DayTests
 		Game.NewGame();
 		RunTo("PurchaseListUI");
 		Game.Click("PurchaseListUI/panel/btn_confirm");
-		// Setup: a bench in storage (bought as in job 4) placed for the day: its users praise it.
+		// Setup: a bench in storage (bought as in CaseTests) placed for the day: its users praise it.
 		Game.Mgr.GetStoreCaseInfoData(102).storeCount = 1;
 		GoodsTests.PlaceCase(2, 2, 1);
 		// The day runs until the bench has its praise.

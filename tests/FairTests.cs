@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The trade fair: entered from the store, played by clicks, its result and reward (issue 8).</summary>
+/// <summary>The trade fair: entered from the store, played by clicks, its result and reward.</summary>
 public class FairTests
 {
 	const string Lane = "FairUI/StoreCon/FairStoreLaneUI1";

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10 jobs 6, 8, 9 and 10: shelves, the morning order and the truck, visitors paying,
+/// Shelves, the morning order and the truck, visitors paying,
 /// facilities earning extra.
 /// </summary>
 public class GoodsTests
@@ -102,7 +102,7 @@ public class GoodsTests
 	{
 		Game.NewGame();
 		Clear();
-		// Setup: two more products signed, five of each in storage (signing is issue 11 job 22).
+		// Setup: two more products signed, five of each in storage (signing as in StreetTests).
 		foreach (int id in new[] { 3, 4 })
 		{
 			Game.Mgr.GetStorePropsInfoData(id).isSign = true;
@@ -266,7 +266,7 @@ public class GoodsTests
 	{
 		Game.NewGame();
 		Clear();
-		// Setup: a bench, an arcade and a lottery in storage (buying them is job 4).
+		// Setup: a bench, an arcade and a lottery in storage (bought as in CaseTests).
 		foreach (int id in new[] { 102, 4, 5 }) Game.Mgr.GetStoreCaseInfoData(id).storeCount = 1;
 		PlaceCase(2, 2, 1);
 		PlaceCase(3, 2, 2);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Planning and research, tutorial and news (issue 12, jobs 27-30).</summary>
+/// <summary>Planning and research, tutorial and news.</summary>
 public class PlanTests
 {
 	const string Theme = "StorePlanUI/panelCon/StorePlanFloorThemeUI(Clone)/";
@@ -124,7 +124,7 @@ public class PlanTests
 		Assert.Equal(Theme + "floorCon/1 is not interactable", Game.P.Click(Theme + "floorCon/1"));
 
 		// With a bench built (setup) the floor meets it; the theme makes the bench draw visitors
-		// too, and the shelf still counts (issue 9 item 9): (2+30)/2, (2+40)/2, (2+20)/2, (2+20)/2.
+		// too, and the shelf still counts: (2+30)/2, (2+40)/2, (2+20)/2, (2+20)/2.
 		StoreInsideCaseEntityData bench = floor.caseEtyList[1];
 		bench.SetCase(102);
 		bench.buildTime = 0f;
@@ -141,7 +141,7 @@ public class PlanTests
 		Assert.Equal(new[] { 2, 2, 2, 2 }, floor.Audience.Values);
 
 		// Theme 3 on a shelf of level-2 goods (setup): each product's popularity gets +10 as the
-		// floor-theme part, leaving the case-combo part alone (issue 9 item 4).
+		// floor-theme part, leaving the case-combo part alone.
 		SCBaseShelfFunctionData shelf = floor.caseEtyList[0].function as SCBaseShelfFunctionData;
 		shelf.boxList[1].UnSetProps();
 		for (int b = 1; b <= 2; b++)

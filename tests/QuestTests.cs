@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 11 job 14: feedback quests, a visitor's task played as a mini-game and its reward.</summary>
+/// <summary>Feedback quests, a visitor's task played as a mini-game and its reward.</summary>
 public class QuestTests
 {
 	/// <summary>The object at PATH under the shown screens (first segment the screen), active or not.</summary>
@@ -175,7 +175,7 @@ public class QuestTests
 		Assert.DoesNotContain(Rows(), r => r.Contains("小学生"));
 
 		// Seeded so that the first draw, the rounds, takes the low end: two rows from the round
-		// range 2^4 (issue 9 item 6); from the icon range 3^5 it would be three.
+		// range 2^4; from the icon range 3^5 it would be three.
 		UnityEngine.Random.InitState(1);
 		StartQuest("白领姐姐");
 		Assert.Equal(2, PlayFight());

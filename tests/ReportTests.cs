@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 11 jobs 15 and 16: the visitor catalogue, the first-visit pop-up and the store reports.</summary>
+/// <summary>The visitor catalogue, the first-visit pop-up and the store reports.</summary>
 public class ReportTests
 {
 	const string Info = "StoreInfoUI/panelCon/";
@@ -170,12 +170,12 @@ public class ReportTests
 		string floor1 = Totals();
 		Assert.Matches("^(<color=#[0-9a-f]{6}>[0-9]+%</color> ?){4}$", floor1);
 
-		// The empty second floor: no averages, "--" (issue 9 item 12).
+		// The empty second floor: no averages, "--".
 		Game.Click(Stock + "headInfo/floorCon/1");
 		Assert.Equal("--", Game.Text(Stock + "bottomCon/txt_page"));
 		Assert.Equal("<color=#aaaaaa>--</color> <color=#aaaaaa>--</color> <color=#aaaaaa>--</color> <color=#aaaaaa>--</color>", Totals());
 
-		// Goods not on sale: the toothbrush's own audience, the largest group in green (issue 9 item 12).
+		// Goods not on sale: the toothbrush's own audience, the largest group in green.
 		Game.Click(Stock + "headInfo/btn_unsale");
 		Assert.Equal("1/1", Game.Text(Stock + "bottomCon/txt_page"));
 		Assert.Equal("<color=#ffffff>2%</color> <color=#00ff00>3%</color> <color=#ffffff>2%</color> <color=#ffffff>2%</color>", Totals());

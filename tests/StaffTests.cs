@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 11 jobs 17-21: hiring on the street and from résumés, a clerk's profile, pay and firing,
+/// Hiring on the street and from résumés, a clerk's profile, pay and firing,
 /// missions from the station, and the clerks' stamina, mood and pay demands.
 /// </summary>
 public class StaffTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Travel, the street's suppliers and NPCs, and the unlocks (issue 11 jobs 22-24, issue 12 jobs 25-26).</summary>
+/// <summary>Travel, the street's suppliers and NPCs, and the unlocks.</summary>
 public class StreetTests
 {
 	const string Box = "StoreUI/FloorCon/0层/StoreCaseItemUI(Clone)/propsCon/StoreCaseBoxItemUI(Clone)#3";
