@@ -62,10 +62,10 @@ public class StreetUI : BaseUI
     {
         // Removing first keeps repeated shows from registering the same handlers twice.
         this.RemoveListener();
-        this.btn_out.onClick.AddListener(new UnityAction(this.OnBtnOutClickHandle));
+        this.btn_out.onClick.AddListener(this.OnBtnOutClickHandle);
         // The runner watches touches so a tap outside the UI clears the selection.
         this.runner.Start();
-        base.eventMgr.AddListener("REMOVE_NPC", new EventDelegate(this.OnRemoveNpcHandle));
+        base.eventMgr.AddListener("REMOVE_NPC", this.OnRemoveNpcHandle);
     }
 
     /// <summary>
@@ -160,15 +160,15 @@ public class StreetUI : BaseUI
     /// </summary>
     private void OnNpcChangeRunnerHandle(float t)
     {
-        int intValue;
-        float f;
+        int i;
+        float targetX;
         if (this.removeNpcDic.Count > 0)
         {
             // Iterates a copy of the keys because the dictionary is modified inside the loop.
-            List<NpcHeadItemUI> list = new List<NpcHeadItemUI>(this.removeNpcDic.Keys);
-            for (intValue = list.Count - 1; intValue >= 0; intValue--)
+            List<NpcHeadItemUI> removeList = new List<NpcHeadItemUI>(this.removeNpcDic.Keys);
+            for (i = removeList.Count - 1; i >= 0; i--)
             {
-                NpcHeadItemUI ui = list[intValue];
+                NpcHeadItemUI ui = removeList[i];
                 Vector2 anchoredPosition = ui.transfrom.anchoredPosition;
                 // Speed is units per second from the dictionary, 150 to 300, so a 150 speed covers
                 // one 140-wide slot in about 0.93 s.
@@ -177,7 +177,7 @@ public class StreetUI : BaseUI
                 {
                     this.removeNpcDic.Remove(ui);
                     ui.CleanUp();
-                    list.Remove(ui);
+                    removeList.Remove(ui);
                 }
                 else
                 {
@@ -187,40 +187,40 @@ public class StreetUI : BaseUI
         }
         if (this.addNpcDic.Count > 0)
         {
-            List<NpcHeadItemUI> list2 = new List<NpcHeadItemUI>(this.addNpcDic.Keys);
-            for (intValue = list2.Count - 1; intValue >= 0; intValue--)
+            List<NpcHeadItemUI> addList = new List<NpcHeadItemUI>(this.addNpcDic.Keys);
+            for (i = addList.Count - 1; i >= 0; i--)
             {
-                NpcHeadItemUI ui2 = list2[intValue];
-                Vector2 vector2 = ui2.transfrom.anchoredPosition;
+                NpcHeadItemUI ui = addList[i];
+                Vector2 anchoredPosition = ui.transfrom.anchoredPosition;
                 // Target slot from the current list order; e.g. the third remaining head (index 2)
                 // settles at x = 280.
-                f = this.npcItemList.IndexOf(ui2) * 140;
-                if (vector2.x < f)
+                targetX = this.npcItemList.IndexOf(ui) * 140;
+                if (anchoredPosition.x < targetX)
                 {
-                    vector2.x += Time.deltaTime * this.addNpcDic[ui2];
+                    anchoredPosition.x += Time.deltaTime * this.addNpcDic[ui];
                     // Clamping to the target makes the exact equality test below reliable despite
                     // float steps.
-                    if (vector2.x > f)
+                    if (anchoredPosition.x > targetX)
                     {
-                        vector2.x = f;
+                        anchoredPosition.x = targetX;
                     }
                 }
                 else
                 {
-                    vector2.x -= Time.deltaTime * this.addNpcDic[ui2];
-                    if (vector2.x < f)
+                    anchoredPosition.x -= Time.deltaTime * this.addNpcDic[ui];
+                    if (anchoredPosition.x < targetX)
                     {
-                        vector2.x = f;
+                        anchoredPosition.x = targetX;
                     }
                 }
-                ui2.transfrom.anchoredPosition = vector2;
-                if (vector2.x == f)
+                ui.transfrom.anchoredPosition = anchoredPosition;
+                if (anchoredPosition.x == targetX)
                 {
-                    this.addNpcDic.Remove(ui2);
-                    list2.Remove(ui2);
+                    this.addNpcDic.Remove(ui);
+                    addList.Remove(ui);
                     // Click was removed nowhere for staying heads, so this adds a second listener
                     // unless the dispatcher ignores duplicates.
-                    ui2.OnClick.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+                    ui.OnClick.AddListener(this.OnNPCClickHandle);
                 }
             }
         }
@@ -233,7 +233,7 @@ public class StreetUI : BaseUI
 
     private void OnRefreshMarketTipsHandle(EventData e)
     {
-        GameManager instance = BaseSingle<GameManager>.GetInstance();
+        GameManager gameMgr = BaseSingle<GameManager>.GetInstance();
         foreach (NpcHeadItemUI ui in this.npcItemList)
         {
             // Only supplier heads carry a red dot count; other data types are skipped.
@@ -242,7 +242,7 @@ public class StreetUI : BaseUI
             {
                 continue;
             }
-            SupplierData supplier = instance.GetSupplier(data.id);
+            SupplierData supplier = gameMgr.GetSupplier(data.id);
             ui.SetRedDotNum(supplier.GetCanSignPropsCount());
         }
     }
@@ -274,7 +274,7 @@ public class StreetUI : BaseUI
                 this.npcItemList.Remove(ui);
                 // Random.Range with int arguments returns 150 to 299 as the slide speed.
                 this.removeNpcDic.Add(ui, UnityEngine.Random.Range(150, 300));
-                ui.OnClick.RemoveListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+                ui.OnClick.RemoveListener(this.OnNPCClickHandle);
                 // Rebuilt from scratch so every remaining head animates toward its new index;
                 // heads mid-slide get a new random speed.
                 this.addNpcDic.Clear();
@@ -318,25 +318,25 @@ public class StreetUI : BaseUI
 
     protected override void RemoveListener()
     {
-        this.btn_out.onClick.RemoveListener(new UnityAction(this.OnBtnOutClickHandle));
+        this.btn_out.onClick.RemoveListener(this.OnBtnOutClickHandle);
         this.runner.Stop();
-        base.eventMgr.RemoveListener("REMOVE_NPC", new EventDelegate(this.OnRemoveNpcHandle));
+        base.eventMgr.RemoveListener("REMOVE_NPC", this.OnRemoveNpcHandle);
         // "REFRESH_MARKET_TIPS" is only added by RenderSupplier but removed here unconditionally.
-        base.eventMgr.RemoveListener("REFRESH_MARKET_TIPS", new EventDelegate(this.OnRefreshMarketTipsHandle));
+        base.eventMgr.RemoveListener("REFRESH_MARKET_TIPS", this.OnRefreshMarketTipsHandle);
     }
 
     private void RenderCaseSupplier()
     {
-        ConfigManager instance = BaseSingle<ConfigManager>.GetInstance();
-        GameManager manager2 = BaseSingle<GameManager>.GetInstance();
-        List<int> openCaseSupplierList = manager2.GetOpenCaseSupplierList();
+        ConfigManager configMgr = BaseSingle<ConfigManager>.GetInstance();
+        GameManager gameMgr = BaseSingle<GameManager>.GetInstance();
+        List<int> openCaseSupplierList = gameMgr.GetOpenCaseSupplierList();
         Dictionary<int, CaseSupplierVO> caseSupplierDic = BaseSingle<ConfigManager>.GetInstance().caseSupplierDic;
         List<int> buyCaseConfigIDList = new List<int>();
-        foreach (int num2 in manager2.GetNewBuyCaseList())
+        foreach (int caseID in gameMgr.GetNewBuyCaseList())
         {
             // Collects the case-supplier ids of newly buyable cases, used below to flag heads as
             // new.
-            buyCaseConfigIDList.Add(instance.GetCaseVO(num2).caseSupplierID);
+            buyCaseConfigIDList.Add(configMgr.GetCaseVO(caseID).caseSupplierID);
         }
         NpcHeadItemUI item = null;
         foreach (CaseSupplierVO svo in caseSupplierDic.Values)
@@ -347,7 +347,7 @@ public class StreetUI : BaseUI
                 item = NpcHeadItemUI.GetNewEntity();
                 item.SetData(svo);
                 item.SetParent(this.npcCon);
-                item.OnClick.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+                item.OnClick.AddListener(this.OnNPCClickHandle);
                 this.npcItemList.Add(item);
                 if (buyCaseConfigIDList.Contains(svo.id))
                 {
@@ -357,7 +357,7 @@ public class StreetUI : BaseUI
         }
         for (int i = 0; i < this.npcItemList.Count; i++)
         {
-            this.npcItemList[i].transfrom.anchoredPosition = new Vector2((float) (i * 140), 0f);
+            this.npcItemList[i].transfrom.anchoredPosition = new Vector2(i * 140, 0f);
         }
     }
 
@@ -374,7 +374,7 @@ public class StreetUI : BaseUI
             item = NpcHeadItemUI.GetNewEntity();
             item.SetData(aData);
             item.SetParent(this.npcCon);
-            item.OnClick.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+            item.OnClick.AddListener(this.OnNPCClickHandle);
             this.npcItemList.Add(item);
             // The new flag is consumed on first display, so the badge shows only once.
             if (aData.isNew)
@@ -385,12 +385,12 @@ public class StreetUI : BaseUI
         }
         for (int j = 0; j < this.npcItemList.Count; j++)
         {
-            this.npcItemList[j].transfrom.anchoredPosition = new Vector2((float) (j * 140), 0f);
+            this.npcItemList[j].transfrom.anchoredPosition = new Vector2(j * 140, 0f);
         }
-        // 0x15180 is 86400, seconds per day; e.g. 90000 s remaining gives ceil(1.04) = 2, shown as
-        // 3 days because of the +1.
-        int num4 = Mathf.CeilToInt((float) ((BaseSingle<GameManager>.GetInstance().ClerkRefreshTime - BaseSingle<GameManager>.GetInstance().GameTime) / 0x15180));
-        this.txt_update.text = "离下次刷新还有 " + (num4 + 1) + " 天";
+        // The integer division drops the part of a day, so 90000 s remaining gives 1, shown as 2
+        // days because of the +1.
+        int days = Mathf.CeilToInt((BaseSingle<GameManager>.GetInstance().ClerkRefreshTime - BaseSingle<GameManager>.GetInstance().GameTime) / GameConst.OneDaySec);
+        this.txt_update.text = "离下次刷新还有 " + (days + 1) + " 天";
     }
 
     private void RenderPanel(SceneVO _sVO)
@@ -434,20 +434,20 @@ public class StreetUI : BaseUI
                 item = NpcHeadItemUI.GetNewEntity();
                 item.SetData(svo);
                 item.SetParent(this.npcCon);
-                item.OnClick.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+                item.OnClick.AddListener(this.OnNPCClickHandle);
                 this.npcItemList.Add(item);
             }
         }
         for (int i = 0; i < this.npcItemList.Count; i++)
         {
-            this.npcItemList[i].transfrom.anchoredPosition = new Vector2((float) (i * 140), 0f);
+            this.npcItemList[i].transfrom.anchoredPosition = new Vector2(i * 140, 0f);
         }
     }
 
     private void RenderSupplier()
     {
-        GameManager instance = BaseSingle<GameManager>.GetInstance();
-        List<int> openSupplierList = instance.GetOpenSupplierList();
+        GameManager gameMgr = BaseSingle<GameManager>.GetInstance();
+        List<int> openSupplierList = gameMgr.GetOpenSupplierList();
         List<SupplierVO> supplierWithLocation = BaseSingle<ConfigManager>.GetInstance().GetSupplierWithLocation(this.sceneVO.id);
         // The supplier reported by NewsManager as suspended is hidden even if open.
         int noSupplyID = BaseSingle<NewsManager>.GetInstance().Get停供供应商();
@@ -458,9 +458,9 @@ public class StreetUI : BaseUI
                 NpcHeadItemUI item = NpcHeadItemUI.GetNewEntity();
                 item.SetData(svo);
                 item.SetParent(this.npcCon);
-                item.OnClick.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnNPCClickHandle));
+                item.OnClick.AddListener(this.OnNPCClickHandle);
                 this.npcItemList.Add(item);
-                SupplierData supplier = instance.GetSupplier(svo.id);
+                SupplierData supplier = gameMgr.GetSupplier(svo.id);
                 if (supplier.isNew)
                 {
                     item.SetNew();
@@ -475,11 +475,11 @@ public class StreetUI : BaseUI
         }
         for (int i = 0; i < this.npcItemList.Count; i++)
         {
-            this.npcItemList[i].transfrom.anchoredPosition = new Vector2((float) (i * 140), 0f);
+            this.npcItemList[i].transfrom.anchoredPosition = new Vector2(i * 140, 0f);
         }
         // Registered only for supplier scenes; AddListener's initial RemoveListener clears it on
         // the next show.
-        base.eventMgr.AddListener("REFRESH_MARKET_TIPS", new EventDelegate(this.OnRefreshMarketTipsHandle));
+        base.eventMgr.AddListener("REFRESH_MARKET_TIPS", this.OnRefreshMarketTipsHandle);
     }
 
     private void RunnerHandle(float t)
@@ -487,8 +487,8 @@ public class StreetUI : BaseUI
         if ((this.selectItem != null) && (Input.touchCount > 0))
         {
             // Taps on UI elements are ignored so pressing a panel button does not deselect.
-            bool flag = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
-            if (!flag && (Input.GetTouch(0).phase == UnityEngine.TouchPhase.Began))
+            bool overUI = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+            if (!overUI && (Input.GetTouch(0).phase == UnityEngine.TouchPhase.Began))
             {
                 this.SetSelectItem(null);
             }
@@ -561,7 +561,7 @@ public class StreetUI : BaseUI
                     // Conversation NPCs leave currUI unset, so deselecting does not hide the
                     // conversation; it closes itself on completion.
                     case SceneNpcType.大耳窿:
-                        ConversationUI.ShowConversationUI(svo, 0x89);
+                        ConversationUI.ShowConversationUI(svo, 137);
                         ConversationUI.OnComplete.AddListener(delegate (EventData e) {
                             BaseSingle<UIManager>.GetInstance().HideUI("ConversationUI");
                             ConversationUI.OnComplete.RemoveAllListener();
@@ -569,7 +569,7 @@ public class StreetUI : BaseUI
                         break;
 
                     case SceneNpcType.小马哥:
-                        ConversationUI.ShowConversationUI(svo, 0x8a);
+                        ConversationUI.ShowConversationUI(svo, 138);
                         ConversationUI.OnComplete.AddListener(delegate (EventData e) {
                             BaseSingle<UIManager>.GetInstance().HideUI("ConversationUI");
                             ConversationUI.OnComplete.RemoveAllListener();
