@@ -17,18 +17,18 @@ namespace HotFix
         public override void EnterBehavior(StoreClerkEntity _clerkEty)
         {
             base.EnterBehavior(_clerkEty);
-            MyStoreManager instance = BaseSingle<MyStoreManager>.GetInstance();
-            if (instance.freeCounterList.Count > 0)
+            MyStoreManager msMgr = BaseSingle<MyStoreManager>.GetInstance();
+            if (msMgr.freeCounterList.Count > 0)
             {
-                this.occupyCounter = instance.freeCounterList[0];
+                this.occupyCounter = msMgr.freeCounterList[0];
                 this.occupyCounter.RegisterClerk(this.clerkEty);
                 // Removed from the free list at once so another clerk cannot claim the same
                 // counter.
-                instance.freeCounterList.Remove(this.occupyCounter);
+                msMgr.freeCounterList.Remove(this.occupyCounter);
                 // Counters are on layer 0; clerks elsewhere go through the backstage first.
                 if (this.clerkEty.layerIndex != 0)
                 {
-                    this.MoveToBackstage(new System.Action(this.MoveToCounterLayerCallBack));
+                    this.MoveToBackstage(this.MoveToCounterLayerCallBack);
                 }
                 else
                 {
@@ -58,7 +58,7 @@ namespace HotFix
         {
             // Stands 20 units right of the counter's item.
             var pos = this.occupyCounter.sfcEtyDA.itemUI.transfrom.anchoredPosition.x + 20f;
-            base.MoveToPos(pos, new System.Action(this.MoveToCounterCallBack));
+            base.MoveToPos(pos, this.MoveToCounterCallBack);
         }
 
         private void MoveToCounterCallBack()
@@ -72,7 +72,7 @@ namespace HotFix
             this.clerkEty.ChangeLayer(0, 0);
             // The move to the counter is queued through fun and runs on a later update after the
             // layer change.
-            this.fun = new System.Action(this.MoveToCounter);
+            this.fun = this.MoveToCounter;
         }
     }
 }

@@ -26,24 +26,24 @@ namespace HotFix
         public override void EnterBehavior(StoreClerkEntity _clerkEty)
         {
             base.EnterBehavior(_clerkEty);
-            MyStoreManager instance = BaseSingle<MyStoreManager>.GetInstance();
-            if (instance.emptyCaseBoxList.Count > 0)
+            MyStoreManager msMgr = BaseSingle<MyStoreManager>.GetInstance();
+            if (msMgr.emptyCaseBoxList.Count > 0)
             {
-                this.occupyBox = instance.emptyCaseBoxList[0];
+                this.occupyBox = msMgr.emptyCaseBoxList[0];
                 // Taken off the shared list and flagged caught so no other clerk picks the same
                 // box.
-                instance.emptyCaseBoxList.Remove(this.occupyBox);
+                msMgr.emptyCaseBoxList.Remove(this.occupyBox);
                 this.occupyBox.boxEtyDA.isClerkCatch = true;
                 if ((this.clerkEty.layerIndex != this.occupyBox.boxEtyDA.GetCaseLayer()) || (this.clerkEty.floorIndex != this.occupyBox.boxEtyDA.floorIndex))
                 {
-                    this.MoveToBackstage(new System.Action(this.MoveToCasePropsLayerCallBack));
+                    this.MoveToBackstage(this.MoveToCasePropsLayerCallBack);
                 }
                 else
                 {
                     this.MoveToCasePropsLayerCallBack();
                 }
                 // Any props change on the box frees the clerk, ending the job.
-                this.occupyBox.boxEtyDA.OnPropsChange.AddListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnPropsChangeHandle));
+                this.occupyBox.boxEtyDA.OnPropsChange.AddListener(this.OnPropsChangeHandle);
             }
             else
             {
@@ -67,7 +67,7 @@ namespace HotFix
                     }
                     this.occupyBox.boxEtyDA.isClerkCatch = false;
                 }
-                this.occupyBox.boxEtyDA.OnPropsChange.RemoveListener(new EventDispatcher<EventData>.EventDispatcherDelegate(this.OnPropsChangeHandle));
+                this.occupyBox.boxEtyDA.OnPropsChange.RemoveListener(this.OnPropsChangeHandle);
                 this.occupyBox = null;
             }
             // Removes the floating item icons still in flight.
@@ -81,9 +81,9 @@ namespace HotFix
             {
                 // The open animation may have left the box image turned and offset, so it is reset
                 // before the Animator is removed.
-                RectTransform componentByChild = UIUtility.GetComponentByChild<RectTransform>(this.openAnima.transform, "img_box");
-                componentByChild.localEulerAngles = Vector3.zero;
-                componentByChild.anchoredPosition = Vector2.zero;
+                RectTransform imgBox = UIUtility.GetComponentByChild<RectTransform>(this.openAnima.transform, "img_box");
+                imgBox.localEulerAngles = Vector3.zero;
+                imgBox.anchoredPosition = Vector2.zero;
                 Object.DestroyImmediate(this.openAnima);
                 this.openAnima = null;
             }
@@ -94,17 +94,17 @@ namespace HotFix
         {
             if (this.occupyBox.boxEtyDA.IsInBox)
             {
-                this.fun = new System.Action(this.WaitToDone);
+                this.fun = this.WaitToDone;
                 this.openSp = ClerkFormulaUtility.StoreClerkShelvesSpeed(this.clerkEty.data);
                 this.openT = 0f;
-                BaseSingle<NoviceManager>.GetInstance().ShowNoviceConv(0xd, this.clerkEty.data);
+                BaseSingle<NoviceManager>.GetInstance().ShowNoviceConv(13, this.clerkEty.data);
                 // The Animator is added at runtime and destroyed on exit.
                 this.openAnima = this.occupyBox.box.AddComponent<Animator>();
                 this.openAnima.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Anima/OpenBox");
             }
             else
             {
-                this.fun = new System.Action(this.Shelves);
+                this.fun = this.Shelves;
             }
         }
 
@@ -112,7 +112,7 @@ namespace HotFix
         {
             this.clerkEty.ChangeLayer(this.occupyBox.boxEtyDA.floorIndex, this.occupyBox.boxEtyDA.GetCaseLayer());
             var propsPosX = this.clerkEty.GetPropsPosX(this.occupyBox.boxEtyDA);
-            base.MoveToPos(propsPosX, new System.Action(this.MoveToCasePropsCallBack));
+            base.MoveToPos(propsPosX, this.MoveToCasePropsCallBack);
         }
 
         private void OnPropsChangeHandle(EventData e)
