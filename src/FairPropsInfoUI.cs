@@ -92,33 +92,33 @@ public class FairPropsInfoUI : BaseUI
     protected override void InitUI()
     {
         base.InitUI();
-        RectTransform componentByChild = base.GetComponentByChild<RectTransform>("panel");
-        txt_propsName = componentByChild.GetComponentByChild<Text>("txt_propsName");
-        txt_sellRecord = componentByChild.GetComponentByChild<Text>("txt_sellRecord");
-        popUI = new PopProcessUI(componentByChild.transform.Find("PopProcessUI").gameObject);
+        RectTransform rtf = base.GetComponentByChild<RectTransform>("panel");
+        txt_propsName = rtf.GetComponentByChild<Text>("txt_propsName");
+        txt_sellRecord = rtf.GetComponentByChild<Text>("txt_sellRecord");
+        popUI = new PopProcessUI(rtf.transform.Find("PopProcessUI").gameObject);
 
-        RectTransform statCon = componentByChild.GetComponentByChild<RectTransform>("stat_profit");
+        RectTransform statCon = rtf.GetComponentByChild<RectTransform>("stat_profit");
         txt_profit = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_attrib1");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_attrib1");
         txt_attrib1 = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_attrib2");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_attrib2");
         txt_attrib2 = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_buyPrice");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_buyPrice");
         txt_buyPrice = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_sellPrice");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_sellPrice");
         txt_sellPrice = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_onCaseNum");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_onCaseNum");
         txt_onCaseNum = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("stat_stockNum");
+        statCon = rtf.GetComponentByChild<RectTransform>("stat_stockNum");
         txt_stockNum = statCon.GetComponentByChild<Text>("txt_content");
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("support");
+        statCon = rtf.GetComponentByChild<RectTransform>("support");
         supportDic = new Dictionary<int, RectTransform>();
         // Keys 1 to 4 are the audience types drawn in the support section; an audience type
         // outside this range in the props data is never shown.
@@ -127,9 +127,9 @@ public class FairPropsInfoUI : BaseUI
             supportDic.Add(i,statCon.GetComponentByChild<RectTransform>("type" + i));
         }
 
-        statCon = componentByChild.GetComponentByChild<RectTransform>("item");
+        statCon = rtf.GetComponentByChild<RectTransform>("item");
         propsItemUI = PropsItemUI.GetNewEntity();
-        propsItemUI.SetParent(componentByChild);
+        propsItemUI.SetParent(rtf);
         propsItemUI.transfrom.anchorMax = statCon.anchorMax;
         propsItemUI.transfrom.anchorMin = statCon.anchorMin;
         propsItemUI.transfrom.anchoredPosition = statCon.anchoredPosition;
@@ -137,9 +137,9 @@ public class FairPropsInfoUI : BaseUI
         // destroyed so it does not overlap it.
         UnityEngine.Object.Destroy(statCon.gameObject);
         
-        componentByChild = base.GetComponentByChild<RectTransform>("btnCon");
+        rtf = base.GetComponentByChild<RectTransform>("btnCon");
 
-        btn_caseReset = componentByChild.GetComponentByChild<Button>("btn_caseReset");
+        btn_caseReset = rtf.GetComponentByChild<Button>("btn_caseReset");
 
         optionBar = transfrom.Find("optionBar").gameObject;
         btn_remove = optionBar.transform.GetComponentByChild<Button>("btn_remove");

@@ -49,19 +49,19 @@ public class FeedbackUI : BaseUI
     {
         base.InitUI();
         animator = this.gameObject.GetComponent<Animator>();
-        RectTransform componentByChild = base.GetComponentByChild<RectTransform>("Panel");
-        btn_confirm = UIUtility.GetComponentByChild<Button>(componentByChild, "btn_confirm");
-        btn_feedback = UIUtility.GetComponentByChild<Button>(componentByChild, "btn_feedback");
-        btn_quest = UIUtility.GetComponentByChild<Button>(componentByChild, "btn_quest");
+        RectTransform panel = base.GetComponentByChild<RectTransform>("Panel");
+        btn_confirm = UIUtility.GetComponentByChild<Button>(panel, "btn_confirm");
+        btn_feedback = UIUtility.GetComponentByChild<Button>(panel, "btn_feedback");
+        btn_quest = UIUtility.GetComponentByChild<Button>(panel, "btn_quest");
         
         // The count text sits inside the red dot object; RefreshQuestDot toggles that parent to
         // show or hide the whole badge.
         txt_quest = UIUtility.GetComponentByChild<RectTransform>(btn_quest.transform, "redDot").GetComponentByChild<Text>("txt_num");
 
-        infoUI = new FeedbackInfoUI(componentByChild.Find("panel_feedback").gameObject);
+        infoUI = new FeedbackInfoUI(panel.Find("panel_feedback").gameObject);
         infoUI.HideUI();
 
-        questUI = new FeedbackQuestUI(componentByChild.Find("panel_quest").gameObject);
+        questUI = new FeedbackQuestUI(panel.Find("panel_quest").gameObject);
         questUI.HideUI();
 
         Instance = this;
