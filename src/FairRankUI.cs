@@ -54,7 +54,7 @@ public class FairRankUI : BaseUI
 		// GamePassTime wraps every 86400, so the offset restarts each cycle. Example: a remainder
 		// of 54000 gives num 21600, half of 43200, so tarPos = -180 + 440 * 0.5 = 40. Outside the
 		// window num goes negative or past fairActivityTime, and tarPos goes past the ends.
-		num = num % 86400 - startFairGameTime;
+		num = num % GameConst.OneDaySec - startFairGameTime;
 		tarPos = startPos + 440f * ((float)num / (float)fairActivityTime);
 	}
 

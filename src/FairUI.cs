@@ -440,7 +440,7 @@ public class FairUI : BaseUI
     void RunningTimeFun()
     {
         // One step is 300 seconds of game time (86400 / 288), added every 2 real seconds.
-        int GAME_TIME_STEP = 86400 / 288;
+        int GAME_TIME_STEP = GameConst.OneDaySec / 288;
         int dayTime = BaseSingle<GameManager>.GetInstance().GamePassTime % (60 * 60 * 24);
         gamePassTime += Time.deltaTime;
         if (gamePassTime >= 2)
@@ -497,7 +497,7 @@ public class FairUI : BaseUI
         GameObject ani = GameObject.Instantiate(Resources.Load<GameObject>("UI/ani_arrive"));
         ani.transform.SetParent(BaseSingle<UIManager>.GetInstance().PopLayer, false);
         // Travelling to the market moves the game clock forward by three hours.
-        BaseSingle<GameManager>.GetInstance().AddGameTime(3600 * 3);
+        BaseSingle<GameManager>.GetInstance().AddGameTime(GameConst.OneHourSec * 3);
         yield return new WaitForSeconds(2);
         GameObject.Destroy(ani);
         ConversationUI.ShowConversationUI(BaseSingle<NoviceManager>.GetInstance().noviceNpcDA, 121);

@@ -124,7 +124,7 @@ public class GameFormulaUtility
 	/// </summary>
 	public static Dictionary<int, int> OneDayStoreCrowd(int pop, Dictionary<int, float> audienceRatio)
 	{
-		int dayTime = 16 * 3600;
+		int dayTime = 16 * GameConst.OneHourSec;
 		Dictionary<int, int> crowdDic = new Dictionary<int, int>();
 		for (int i = 1; i <= 4; i++) {
 			float count = pop * audienceRatio[i];

@@ -33,7 +33,7 @@ public class GameManager : BaseSingle<GameManager> {
 		this.gameData.clerkInitSoure = 0;
 		this.gameData.maxClerkCount = ConfigManager.defaultClerkCount;
 		this.gameData.clerkRefreshTime = 0;
-		this.gameData.clerkRefreshInterval = 86400 * 7;
+		this.gameData.clerkRefreshInterval = GameConst.OneWeekSec;
 		this.gameData.massesPraiseDic = new Dictionary<int, int>();
 		this.gameData.supplierDic = new Dictionary<int, SupplierData>();
 		this.gameData.fairUnlockPropsList = new List<int>();
@@ -522,17 +522,17 @@ public class GameManager : BaseSingle<GameManager> {
 	public int GetCurrHour() {
 		// For example, 90000 seconds gives 90000 % 86400 = 3600, and 3600 / 3600 = hour 1 of day
 		// 1.
-		return this.GamePassTime  % 86400 / 3600;
+		return this.GamePassTime  % GameConst.OneDaySec / GameConst.OneHourSec;
 	}
 
 	//当前是第几天
 	public int GetCurrDay() {
-		return this.GamePassTime / 86400;
+		return this.GamePassTime / GameConst.OneDaySec;
 	}
 
 	//当前是第几周
 	public int GetCurrWeek() {
-		return this.GamePassTime / (7 * 86400);
+		return this.GamePassTime / GameConst.OneWeekSec;
 	}
 
 	//当前是周几
@@ -553,10 +553,10 @@ public class GameManager : BaseSingle<GameManager> {
 			// Whole-hour and whole-day boundaries are compared between the committed time and
 			// committed plus pending time, so several hours passed in one step still count as one
 			// change.
-			bool hourChange = (this.GamePassTime / 3600 - this.gameData.time / 3600) > 0 ? true : false; 
+			bool hourChange = (this.GamePassTime / GameConst.OneHourSec - this.gameData.time / GameConst.OneHourSec) > 0 ? true : false; 
 			bool dayChange = false;
 			if (hourChange) {
-				dayChange = (this.GamePassTime / 86400 - this.gameData.time / 86400) > 0 ? true : false; 
+				dayChange = (this.GamePassTime / GameConst.OneDaySec - this.gameData.time / GameConst.OneDaySec) > 0 ? true : false; 
 			}
 			if (null != this.onGameTimeChangeDispatcher) {
 				this.onGameTimeChangeDispatcher.Dispatcher();

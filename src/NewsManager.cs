@@ -88,7 +88,7 @@ public class NewsManager : BaseSingle<NewsManager> {
 		}
 		NewsData nData = new NewsData();
 		nData.id = nVO.id;
-		nData.endTime = gameMgr.GameTime + UnityEngine.Random.Range(nVO.time1,nVO.time2)*86400;
+		nData.endTime = gameMgr.GameTime + UnityEngine.Random.Range(nVO.time1,nVO.time2)*GameConst.OneDaySec;
 		gameMgr.CurrNewsData = nData;
 		//开始消息
 		EventData e = new EventData("ADD_GAME_FUNCTION_BUFFER");
@@ -112,7 +112,7 @@ public class NewsManager : BaseSingle<NewsManager> {
 		
 		//生成新闻效果实例
 		effectData = NewsEffectData.GetNewsEffect(nVO.effect);
-		effectData.effectTime = gameMgr.GameTime+nVO.delay*86400;
+		effectData.effectTime = gameMgr.GameTime+nVO.delay*GameConst.OneDaySec;
 	}
 	
 	//生成随机新闻

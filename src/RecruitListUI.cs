@@ -180,7 +180,7 @@ public class RecruitListUI: BaseUI
                     pData.content = rlVO.id + string.Empty;
                     // rlVO.time is in days and planTime in seconds, e.g. time 3 gives 3 * 24 *
                     // 3600 = 259200.
-                    pData.planTime = rlVO.time * 1 * 24 * 3600;
+                    pData.planTime = rlVO.time * GameConst.OneDaySec;
                     
                     ConvContentVO testVO = ConfigManager.GetInstance().GetConvContentVO(112);
 

@@ -122,7 +122,7 @@ public class StationUI : BaseUI
             ClerkData cDA = e2.GetParameter<ClerkData>("clerkDA");
             // Mission length is in days and game time in seconds: a 3-day mission ends
             // GamePassTime + 259200.
-            cDA.missionTime = BaseSingle<GameManager>.GetInstance().GamePassTime + infoUI.cmVO.time * 86400;
+            cDA.missionTime = BaseSingle<GameManager>.GetInstance().GamePassTime + infoUI.cmVO.time * GameConst.OneDaySec;
             cDA.missionId = infoUI.cmVO.id;
 
             // Cost is charged with no check of the balance here, so Money and Coin can go

@@ -124,7 +124,7 @@ public class StoreTruckMgr {
     private void CreateNewTruck() {
         // No truck is sent at or after 20:00 of the in-game day; GamePassTime is seconds, 86400
         // per day.
-        if ((GameManager.GetInstance().GamePassTime % 86400) >= 20 * 3600) return;
+        if ((GameManager.GetInstance().GamePassTime % GameConst.OneDaySec) >= 20 * GameConst.OneHourSec) return;
         var needPlaceAnOrderProps = MyStoreManager.GetInstance().needPlaceAnOrderProps;
         if (needPlaceAnOrderProps.Count > 0) {
             StoreTruckEntityData stetyData = new StoreTruckEntityData();

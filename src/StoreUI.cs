@@ -981,7 +981,7 @@ public class StoreUI : BaseUI {
 		//运营时间加
 		int passTime = 600;
 		//今日已经过去的时间
-		int thisDayPassTime = BaseSingle<GameManager>.GetInstance().GamePassTime % 86400;
+		int thisDayPassTime = BaseSingle<GameManager>.GetInstance().GamePassTime % GameConst.OneDaySec;
 		// Accumulates real seconds; each full second of real time advances the game clock by 600
 		// game seconds (ten minutes), so one game hour passes every six real seconds.
 		gamePassTime += Time.deltaTime;
@@ -1031,7 +1031,7 @@ public class StoreUI : BaseUI {
 				DailyUI.OnComplete.RemoveAllListener();
 				// Adds one game hour after the daily report before the fast-forward toward opening
 				// begins.
-				BaseSingle<GameManager>.GetInstance().AddGameTime(3600);
+				BaseSingle<GameManager>.GetInstance().AddGameTime(GameConst.OneHourSec);
 				gameFun += WaitToOpenStore;
 			});
 		}
@@ -1047,7 +1047,7 @@ public class StoreUI : BaseUI {
 			//运营时间加
 			int passTime = 600;
 			//今日已经过去的时间
-			int thisDayPassTime = BaseSingle<GameManager>.GetInstance().GamePassTime % 86400;
+			int thisDayPassTime = BaseSingle<GameManager>.GetInstance().GamePassTime % GameConst.OneDaySec;
 
 			thisDayPassTime += passTime;
 			//开店阶段
@@ -1265,7 +1265,7 @@ public class StoreUI : BaseUI {
 			DailyUI.OnComplete.AddListener(delegate (EventData e5) {
 				DailyUI.OnComplete.RemoveAllListener();
 				gameFun += WaitToOpenStore;
-				BaseSingle<GameManager>.GetInstance().AddGameTime(3600);
+				BaseSingle<GameManager>.GetInstance().AddGameTime(GameConst.OneHourSec);
 			});
 		}
 	}
