@@ -49,7 +49,7 @@ public class FairChartItemUI : BaseUI
     /// <summary>
     /// 设置奖励排名
     /// </summary>
-    /// <param name="i">从0开始的</param>
+    /// <param name="i">从1开始的</param>
     public void SetRank(int i)
     {
         // Ranks up to 3 get a medal sprite medal_<i> and txt_rank; higher ranks only show
