@@ -61,7 +61,8 @@ public class FairStoreDeployMgr {
 	/// <param name="e">E.</param>
 	void OnBoxSellOutHandle(EventData e){
 		FairStoreBoxEntityData data = e.GetParameter<FairStoreBoxEntityData>("fsbDA");
-		// Every store gets the event for every box, so only the owner refills it.
+		// Every store gets the event for every box, so only the owner refills it. Our stall has no
+		// deploy manager, so its box is reset by the others; a rival's box is left to its owner.
 		if(data.storeIndex == storeEty.data.storeIndex){//如果是自己的盒子
 			List<FairPropsInfoData> emptyList = storeEty.data.propsList;
 			foreach (FairPropsInfoData item in emptyList) {
@@ -71,12 +72,12 @@ public class FairStoreDeployMgr {
 					data.itemUI.SetData(data);
 					storeEty.data.emptyCasePropsList.Add(item);//售出的盒子物品重新加在空货架列表
 					storeEty.executeMgr.ExecuteShelves();//尝试补货
-					// Returning here skips the reset below; the reset runs when the box is another
-					// store's or no free goods are left.
+					// Returning here skips the reset below; the reset runs when the box is ours or
+					// no free goods are left.
 					return;
 				}
 			}
-		}
+		}else if(data.storeIndex != 0) return;
 		//如果没有符合条件的假货了，就重置盒子
 		data.propsID = -1;
 		data.openTime = 0;

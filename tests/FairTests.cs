@@ -141,6 +141,16 @@ public class FairTests
 			if (e.GetParameter<FairStoreEntityData>("fsDA") == Ours && e.GetParameter<ResultType>("res") == ResultType.Success) defended++;
 		};
 		BaseSingle<EventManager>.GetInstance().AddListener("FAIR_DEFENSE_ROBGUEST_RESULT", onDefended);
+		// Heard after every stall's own handler: a rival's sold-out box, which its stall refills.
+		int rivalSellOuts = 0, rivalLeftEmpty = 0;
+		EventDelegate onSellOut = e =>
+		{
+			FairStoreBoxEntityData box = e.GetParameter<FairStoreBoxEntityData>("fsbDA");
+			if (box.storeIndex == 0) return;
+			rivalSellOuts++;
+			if (box.propsID == -1) rivalLeftEmpty++;
+		};
+		BaseSingle<EventManager>.GetInstance().AddListener("FAIR_BOX_SELL_OUT", onSellOut);
 		for (int t = 0; t < 600 && !Game.Shown("ConversationUI"); t++)
 		{
 			Game.Wait(1);
@@ -168,6 +178,7 @@ public class FairTests
 		}
 		BaseSingle<EventManager>.GetInstance().RemoveListener("FAIR_DEFENSE_ROBGUEST_RESULT", onDefended);
 		BaseSingle<EventManager>.GetInstance().RemoveListener("FAIR_DEFENSE_BOX_RESULT", onBoxDefended);
+		BaseSingle<EventManager>.GetInstance().RemoveListener("FAIR_BOX_SELL_OUT", onSellOut);
 
 		Assert.Equal(21, Game.Mgr.GetCurrHour());
 		Assert.True(buses > 0);
@@ -187,6 +198,9 @@ public class FairTests
 		Assert.True(fixes > 0);
 		Assert.All(Ours.boxList, b => Assert.True(b.isInComplete));
 		Assert.True(defended > 0);
+		// The other stalls left the rivals' refills alone.
+		Assert.True(rivalSellOuts > 0);
+		Assert.Equal(0, rivalLeftEmpty);
 
 		// The chart, the rank talk, the result.
 		Assert.Equal("展会结束了，来看看结果吧。", Talk());
